@@ -137,10 +137,10 @@ namespace GWatch
             get
             {
 
-                // CodeBase is a URI-style path of the calling assembly, and GetDirectoryName
+                // Location is the file path of the calling assembly, and GetDirectoryName
                 // strips the executable name. Every settings, skin and image path below is built
                 // from this value.
-                return Path.GetDirectoryName(Assembly.GetCallingAssembly().GetName().CodeBase);
+                return Path.GetDirectoryName(Assembly.GetCallingAssembly().Location);
             }
         }
 
@@ -678,18 +678,19 @@ namespace GWatch
             string fName;
 
             // Lookup order is the skin's language folder, then the skin root. If neither holds the
-            // file, bmp keeps its previous value.
+            // file, bmp keeps its previous value. Bitmap hands its path to GDI+ unmapped, so the
+            // separators are turned into the system's own.
             fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\" + fName2;
             if (File.Exists(fName))
             {
-                bmp = new Bitmap(fName);
+                bmp = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
             }
             else
             {
                 fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + fName2;
                 if (File.Exists(fName))
                 {
-                    bmp = new Bitmap(fName);
+                    bmp = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                 }
             }
 
@@ -701,14 +702,14 @@ namespace GWatch
                 fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
                 if (File.Exists(fName))
                 {
-                    Variables.PressedBmp[Tag] = new Bitmap(fName);
+                    Variables.PressedBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                 }
                 else
                 {
                     fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
                     if (File.Exists(fName))
                     {
-                        Variables.PressedBmp[Tag] = new Bitmap(fName);
+                        Variables.PressedBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                 }
 
@@ -723,14 +724,14 @@ namespace GWatch
                 fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\disabled\\" + fName2;
                 if (File.Exists(fName))
                 {
-                    Variables.DisabledBmp[Tag] = new Bitmap(fName);
+                    Variables.DisabledBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                 }
                 else
                 {
                     fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\disabled\\" + fName2;
                     if (File.Exists(fName))
                     {
-                        Variables.DisabledBmp[Tag] = new Bitmap(fName);
+                        Variables.DisabledBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                 }
             }
@@ -743,14 +744,14 @@ namespace GWatch
                     fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
                     if (File.Exists(fName))
                     {
-                        Images.SplitP = new Bitmap(fName);
+                        Images.SplitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
                         fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
                         if (File.Exists(fName))
                         {
-                            Images.SplitP = new Bitmap(fName);
+                            Images.SplitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                         }
                     }
 
@@ -764,14 +765,14 @@ namespace GWatch
                     fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
                     if (File.Exists(fName))
                     {
-                        Images.ResetP = new Bitmap(fName);
+                        Images.ResetP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
                         fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
                         if (File.Exists(fName))
                         {
-                            Images.ResetP = new Bitmap(fName);
+                            Images.ResetP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                         }
                     }
 
@@ -785,14 +786,14 @@ namespace GWatch
                     fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
                     if (File.Exists(fName))
                     {
-                        Images.GPSOnP = new Bitmap(fName);
+                        Images.GPSOnP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
                         fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
                         if (File.Exists(fName))
                         {
-                            Images.GPSOnP = new Bitmap(fName);
+                            Images.GPSOnP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                         }
                     }
 
@@ -806,14 +807,14 @@ namespace GWatch
                     fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
                     if (File.Exists(fName))
                     {
-                        Images.GPSOffP = new Bitmap(fName);
+                        Images.GPSOffP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
                         fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
                         if (File.Exists(fName))
                         {
-                            Images.GPSOffP = new Bitmap(fName);
+                            Images.GPSOffP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                         }
                     }
 
@@ -827,14 +828,14 @@ namespace GWatch
                     fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
                     if (File.Exists(fName))
                     {
-                        Images.GPSWaitP = new Bitmap(fName);
+                        Images.GPSWaitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
                         fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
                         if (File.Exists(fName))
                         {
-                            Images.GPSWaitP = new Bitmap(fName);
+                            Images.GPSWaitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                         }
                     }
 

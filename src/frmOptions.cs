@@ -1497,6 +1497,7 @@ namespace GWatch
             this.KeyPreview = true;
             this.Location = new System.Drawing.Point(0, 0);
             this.Name = "frmOptions";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "G-Watch: Options";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.GotFocus += new System.EventHandler(this.frmOptions_GotFocus);
@@ -1599,20 +1600,19 @@ namespace GWatch
                 {
                     if (!System.IO.File.Exists(Functions.StartupPath + "\\gfx\\" + Variables.Skin + "\\NoThumb.png"))
                     {
-                        P.Image = new Bitmap(Functions.StartupPath + "\\gfx\\NoThumb.png");
+                        P.Image = new Bitmap((Functions.StartupPath + "\\gfx\\NoThumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     }
                     else
                     {
-                        P.Image = new Bitmap(Functions.StartupPath + "\\gfx\\" + Variables.Skin + "\\NoThumb.png");
+                        P.Image = new Bitmap((Functions.StartupPath + "\\gfx\\" + Variables.Skin + "\\NoThumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     }
                 }
                 else
                 {
-                    P.Image = new Bitmap(B + "\\Thumb.png");
+                    P.Image = new Bitmap((B + "\\Thumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
                 }
-                // The skin name is the folder name relative to gfx, and it is compared with
-                // Variables.Skin.
-                LevelTags[LevelCount - 1] = B.Replace(Functions.StartupPath + "\\gfx\\", "");
+                // The skin name is the folder's own name, and it is compared with Variables.Skin.
+                LevelTags[LevelCount - 1] = new System.IO.DirectoryInfo(B).Name;
                 if (LevelTags[LevelCount - 1] == Variables.Skin)
                 {
                     i = LevelCount;

@@ -25,7 +25,11 @@ namespace GWatch.GPSBluetooth
         /// </summary>
         private BluetoothRadio cp = null;
    
-        private NetworkStream gpsStream = null;
+        /// <summary>
+        /// The NMEA stream of a live run. A subclass that opens a port itself sets it before
+        /// Start; otherwise the run connects it to the paired Bluetooth device.
+        /// </summary>
+        protected Stream gpsStream = null;
         private BluetoothDevice gpsDevice = null;
 
         /* gps states */
@@ -114,7 +118,7 @@ namespace GWatch.GPSBluetooth
             reset_gps_vars();
             
             DataReceived += new DataReceivedEventHandler(GPS_DataReceived);
-            if (demomodeon == false)
+            if (demomodeon == false && gpsStream == null)
             {
                 /* connect to bluetooth device */
                 cp = new BluetoothRadio();
@@ -159,6 +163,14 @@ namespace GWatch.GPSBluetooth
                     thrd2.Start();
                 }
             }
+            else if (demomodeon == false)
+            {
+                // A stream opened before Start is read by the same loop as a Bluetooth one.
+                thrd2 = new Thread(new ThreadStart(cp_DataReceived));
+                thrd2.Priority = ThreadPriority.BelowNormal;
+                thrd2.Name = "GPS_Loop";
+                thrd2.Start();
+            }
 
             if ((state == States.Opening) || (state == States.Stopping))
                 setstate = States.Running;
@@ -177,8 +189,11 @@ namespace GWatch.GPSBluetooth
                     Thread.Sleep(10);
                 }
                 this.gpsStream.Close();
-                this.cp.Dispose();
-                this.cp = null;
+                if (this.cp != null)
+                {
+                    this.cp.Dispose();
+                    this.cp = null;
+                }
             }
 
             /* we should only stop if we get here */
