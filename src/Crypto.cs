@@ -25,7 +25,7 @@ namespace GWatch
             ASCIIEncoding ascii = new ASCIIEncoding();
             TripleDES DES = TripleDES.Create();
             // Zero padding fills the last 8-byte block; for example, 5 ASCII bytes encrypt to 8.
-            // Decryption keeps those zero bytes.
+            // Decryption trims those zero bytes off again.
             DES.Padding = PaddingMode.Zeros;
             // ECB uses no IV, so the same input and seed always give the same output.
             DES.Mode = CipherMode.ECB;
@@ -72,7 +72,7 @@ namespace GWatch
             CryptoStream cs_decrypt = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
 
             StreamReader srDecrypt = new StreamReader(cs_decrypt);
-            return srDecrypt.ReadToEnd();
+            return srDecrypt.ReadToEnd().TrimEnd('\0');
         }
 
         // Returns the checksum string of the input buffer

@@ -153,7 +153,7 @@ namespace GWatch
         /// </summary>
         internal void ListFolder(string Path)
         {
-            DirectoryInfo D = new DirectoryInfo(Path.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+            DirectoryInfo D = new DirectoryInfo(Path);
             if (!D.Exists)
                 D = new DirectoryInfo(System.IO.Path.GetPathRoot(D.FullName));
             Folder = D.FullName;

@@ -2535,7 +2535,9 @@ namespace GWatch
             if (System.IO.Directory.Exists(Functions.StartupPath + "\\sessions"))
             {
                 System.IO.FileInfo C;
-                string[] Files = System.IO.Directory.GetFiles(Functions.StartupPath + "\\sessions\\");
+                // Each path is rebuilt from the file's own name, as the list below and the
+                // exports take the folder part off by its text.
+                string[] Files = Array.ConvertAll(System.IO.Directory.GetFiles(Functions.StartupPath + "\\sessions\\"), F => Functions.StartupPath + "\\sessions\\" + System.IO.Path.GetFileName(F));
                 foreach (string File in Files)
                 {
                     System.DateTime D;

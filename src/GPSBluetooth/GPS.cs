@@ -203,6 +203,8 @@ namespace GWatch.GPSBluetooth
         
         private void cp_DataReceived()
         {
+            // The run thread starts this loop before it sets Running, so the loop waits for it.
+            while (state == States.Opening) Thread.Sleep(10);
             if (state != States.Running) return;
             string charread = "";
             string strtosend = "";
