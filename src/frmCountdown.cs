@@ -288,9 +288,9 @@ namespace GWatch
                 IsRunning = false;
                 tmrCountdown.Enabled = false;
                 ShowCountdown();
-                AlarmStart();
                 // The message waits in its own timer until this tick has returned.
                 tmrAlarm.Enabled = true;
+                AlarmStart();
             }
         }
 

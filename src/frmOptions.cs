@@ -2538,6 +2538,8 @@ namespace GWatch
                 // Each path is rebuilt from the file's own name, as the list below and the
                 // exports take the folder part off by its text.
                 string[] Files = Array.ConvertAll(System.IO.Directory.GetFiles(Functions.StartupPath + "\\sessions\\"), F => Functions.StartupPath + "\\sessions\\" + System.IO.Path.GetFileName(F));
+                // in name order, so that the last is the newest default-named session
+                Array.Sort(Files);
                 foreach (string File in Files)
                 {
                     System.DateTime D;

@@ -386,7 +386,7 @@ namespace GWatch
         /// Splits each time the run passes the next multiple of AutoSplitInt in the unit
         /// AutoSplitUnit: 0 minutes, 1 kilometers, 2 miles, 3 seconds, 4 meters, 5 feet.
         /// </summary>
-        private void AutoSplit()
+        internal void AutoSplit()
         {
             if (!IsRunning || Variables.AutoSplitInt <= 0)
                 return;

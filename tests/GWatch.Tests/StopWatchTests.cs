@@ -1,0 +1,195 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GWatch;
+using Xunit;
+
+namespace GWatch.Tests
+{
+    public class StopWatchTests
+    {
+        public StopWatchTests()
+        {
+            Fixture.Defaults();
+        }
+
+        internal static string Text(Form form, string control)
+        {
+            return ((Control)form.GetType().GetField(control, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text;
+        }
+
+        internal static void Invoke(Form form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void StartSplitStopResumeReset()
+        {
+            frmStopWatch sw = new frmStopWatch();
+            sw.StartStop();
+            Thread.Sleep(150);
+            sw.SplitReset();
+            Assert.StartsWith("1.  00:00.1", Text(sw, "lblSplits"));
+            sw.StartStop();
+            int stopped = sw.Time();
+            Thread.Sleep(100);
+            Assert.Equal(stopped, sw.Time());
+            Assert.Equal(Functions.FormatTime(stopped), Text(sw, "lblTime"));
+            sw.StartStop();
+            Thread.Sleep(50);
+            Assert.True(sw.Time() > stopped);
+            sw.StartStop();
+            sw.SplitReset();
+            Assert.Equal(0, sw.Time());
+            Assert.Equal("", Text(sw, "lblSplits"));
+            Assert.Equal("00:00.000", Text(sw, "lblTime"));
+        }
+
+        [Fact]
+        public void LapTimeShowsTheRunningLap()
+        {
+            Variables.LapTime = true;
+            frmStopWatch sw = new frmStopWatch();
+            sw.StartStop();
+            Thread.Sleep(300);
+            sw.SplitReset();
+            sw.StartStop();
+            Assert.True(sw.Time() >= 300);
+            Assert.StartsWith("00:00.0", Text(sw, "lblTime"));
+        }
+
+        [Fact]
+        public void AutomaticSplitEachIntervalOfTime()
+        {
+            Variables.AutoSplitInt = 1;
+            Variables.AutoSplitUnit = 3;
+            frmStopWatch sw = new frmStopWatch();
+            sw.StartStop();
+            sw.AutoSplit();
+            Assert.Equal("", Text(sw, "lblSplits"));
+            Thread.Sleep(1050);
+            sw.AutoSplit();
+            sw.AutoSplit();
+            Assert.Equal(1, Text(sw, "lblSplits").Split('\n').Length - 1);
+        }
+
+        [Fact]
+        public void AssignedKeysStartSplitAndTurnTheDisplayOff()
+        {
+            Variables.ButtonStartStop = "Enter";
+            Variables.ButtonSplit = "Windows 2";
+            Variables.ButtonBacklight = "Up";
+            Variables.BacklightOffAfterKeyPress = true;
+            frmStopWatch sw = new frmStopWatch();
+            sw.frmStopWatch_KeyUp(sw, new KeyEventArgs(Keys.Up));
+            Assert.True(Variables.IsDisplayOff);
+            sw.frmStopWatch_KeyUp(sw, new KeyEventArgs(Keys.Enter));
+            Assert.True(sw.Time() >= 0 && Variables.IsDisplayOff);
+            sw.frmStopWatch_KeyUp(sw, new KeyEventArgs(Keys.B | Keys.F17));
+            Assert.StartsWith("1.", Text(sw, "lblSplits"));
+
+            Variables.BacklightOffAfterKeyPress = false;
+            sw.frmStopWatch_KeyUp(sw, new KeyEventArgs(Keys.Enter));
+            Assert.False(Variables.IsDisplayOff);
+            int stopped = sw.Time();
+            Thread.Sleep(20);
+            Assert.Equal(stopped, sw.Time());
+        }
+
+        [Fact]
+        public void SkinChangeReloadsColoursAndImages()
+        {
+            frmStopWatch sw = new frmStopWatch();
+            System.Drawing.Bitmap start = Images.Start;
+            Variables.Skin = "night";
+            Functions.LoadColors();
+            sw.LoadSkin();
+            Assert.Equal(System.Drawing.Color.FromArgb(16, 24, 64).ToArgb(), sw.BackColor.ToArgb());
+            Assert.NotSame(start, Images.Start);
+            Variables.Skin = "default";
+            Functions.LoadColors();
+            sw.LoadSkin();
+        }
+
+        private static void Send(TcpClient client, MyGPS gps, string time, string lat, decimal altitude)
+        {
+            byte[] data = System.Text.Encoding.ASCII.GetBytes(
+                Fixture.Nmea("GPRMC," + time + ",A," + lat + ",N,01130.000,E,010.0,0.0,141226,,") +
+                Fixture.Nmea("GPGGA," + time + "," + lat + ",N,01130.000,E,1,08,0.9," + altitude + ",M,46.9,M,,"));
+            client.GetStream().Write(data, 0, data.Length);
+            Fixture.WaitFor(() => gps.Pos != null && gps.Pos.Altitude == altitude);
+        }
+
+        /// <summary>
+        /// A run with GPS is recorded in a session file, and the options export it.
+        /// </summary>
+        [Fact]
+        public void RecordedSessionExportsToCsvKmlAndGpx()
+        {
+            string sessions = Functions.StartupPath + "/sessions";
+            if (Directory.Exists(sessions))
+                Directory.Delete(sessions, true);
+            TcpListener feed = Fixture.BluetoothFeed("GPS Mouse", "00-0A-1B-2C-3D-4E");
+            Variables.GPSOn = true;
+            Variables.GPSDriver = 3;
+            Variables.AutoSplitInt = 100;
+            Variables.AutoSplitUnit = 4;
+            Variables.gps = new MyGPS();
+            Variables.gps.BTName = "GPS Mouse";
+            Variables.gps.BTAddress = "00-0A-1B-2C-3D-4E";
+            Variables.gps.Start();
+            TcpClient client = feed.AcceptTcpClient();
+            frmStopWatch sw = new frmStopWatch();
+
+            Send(client, Variables.gps, "100000.00", "4800.000", 500);
+            sw.CheckGPS();
+            sw.StartStop();
+            Send(client, Variables.gps, "100001.00", "4800.060", 501);
+            sw.CheckGPS();
+            Send(client, Variables.gps, "100002.00", "4800.120", 502);
+            sw.CheckGPS();
+            sw.AutoSplit();
+            Assert.Equal("111.12 m", Text(sw, "lblDistance").Replace(",", "."));
+            Assert.Equal("502 m", Text(sw, "lblAltitude"));
+            sw.StartStop();
+            sw.StartStop();
+            sw.StartStop();
+            sw.SplitReset();
+            client.Close();
+            feed.Stop();
+
+            string[] files = Directory.GetFiles(sessions);
+            Assert.Single(files);
+            Assert.Matches(@"[/\\]\d{8}_\d{6}_001\.txt$", files[0]);
+            string[] records = Array.ConvertAll(File.ReadAllLines(files[0]), l => Crypto.decrypt3des(l, Variables.KeySeed));
+            Assert.Equal(7, records.Length);
+            Assert.Matches(@"^Start;;;;;\d{8}_\d{6}$", records[0]);
+            Assert.Matches(@"^Pos;48\.001;11\.500;501;18\.52;\d+$", records[1]);
+            Assert.Matches(@"^Pos;48\.002;11\.500;502;18\.52;\d+$", records[2]);
+            Assert.Matches(@"^Split;;;;;\d+$", records[3]);
+            Assert.Matches(@"^StopTime;;;;;\d{8}_\d{6}$", records[4]);
+            Assert.Matches(@"^Resume;;;;;\d{8}_\d{6}$", records[5]);
+            Assert.Matches(@"^StopTime;;;;;\d{8}_\d{6}$", records[6]);
+
+            frmOptions options = new frmOptions();
+            options.MyMother(sw);
+            System.Windows.Forms.Timer answer = Fixture.DismissMessageBoxes();
+            Invoke(options, "pictCVS_Click");
+            Invoke(options, "pictKML_Click");
+            Invoke(options, "pictGPX_Click");
+            answer.Stop();
+            string export = Functions.StartupPath + "/exports/" + Path.GetFileNameWithoutExtension(files[0]);
+            string[] csv = File.ReadAllLines(export + ".csv");
+            Assert.Equal("Action;Longitude;Latitude;Altitude;Speed;Timestamp;Milliseconds;", csv[0].TrimStart('\uFEFF'));
+            Assert.StartsWith("Start;;;;;", csv[1]);
+            Assert.StartsWith("Pos;11.500;48.001;501;18.52;", csv[2]);
+            Assert.Contains("11.500,48.001,501 11.500,48.002,502 ", File.ReadAllText(export + ".kml"));
+            Assert.Contains("<trkpt lat=\"48.002\" lon=\"11.500\">", File.ReadAllText(export + ".gpx"));
+            sw.Dispose();
+        }
+    }
+}
