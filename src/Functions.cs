@@ -436,6 +436,8 @@ namespace GWatch
         }
         public static void SetColor(ref LinkLabel l)
         {
+            // The desktop framework draws links in LinkColor, not ForeColor.
+            l.LinkColor = Variables.FGColor;
             l.ForeColor = Variables.FGColor;
             l.BackColor = Variables.BGColor;
         }

@@ -430,7 +430,7 @@ namespace GWatch
             this.chkMetric.TabIndex = 0;
             this.chkMetric.Text = "Metric units";
             this.chkMetric.Visible = false;
-            this.chkMetric.CheckStateChanged += new System.EventHandler(this.chkMetric_CheckStateChanged);
+            this.chkMetric.CheckedChanged += new System.EventHandler(this.chkMetric_CheckStateChanged);
             // 
             // tabAllOptions
             // 
@@ -463,7 +463,7 @@ namespace GWatch
             this.chkVibrateOnClick.TabIndex = 44;
             this.chkVibrateOnClick.Text = "Vibrate on click";
             this.chkVibrateOnClick.Visible = false;
-            this.chkVibrateOnClick.CheckStateChanged += new System.EventHandler(this.chkVibrateOnClick_CheckStateChanged);
+            this.chkVibrateOnClick.CheckedChanged += new System.EventHandler(this.chkVibrateOnClick_CheckStateChanged);
             // 
             // lblVibrateOnClick
             // 
@@ -523,7 +523,7 @@ namespace GWatch
             this.chkLaptime.TabIndex = 35;
             this.chkLaptime.Text = "chkLaptime";
             this.chkLaptime.Visible = false;
-            this.chkLaptime.CheckStateChanged += new System.EventHandler(this.chkLaptime_CheckStateChanged);
+            this.chkLaptime.CheckedChanged += new System.EventHandler(this.chkLaptime_CheckStateChanged);
             // 
             // pictLaptimeTrue
             // 
@@ -582,7 +582,7 @@ namespace GWatch
             this.chkAlwaysOn.TabIndex = 32;
             this.chkAlwaysOn.Text = "Always On";
             this.chkAlwaysOn.Visible = false;
-            this.chkAlwaysOn.CheckStateChanged += new System.EventHandler(this.chkAlwaysOn_CheckStateChanged);
+            this.chkAlwaysOn.CheckedChanged += new System.EventHandler(this.chkAlwaysOn_CheckStateChanged);
             // 
             // tabSessions
             // 
@@ -639,7 +639,9 @@ namespace GWatch
             this.lblFile.Size = new System.Drawing.Size(142, 36);
             this.lblFile.TabIndex = 12;
             this.lblFile.Text = "Jogging\r\n17.10.2008 22:04";
-            this.lblFile.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            // Mono loses the text of a centred LinkLabel once it changes, so the LinkLabels whose
+            // text changes are left-aligned.
+            this.lblFile.TextAlign = System.Drawing.ContentAlignment.TopLeft;
             this.lblFile.TextChanged += new System.EventHandler(this.lblFile_TextChanged);
             this.lblFile.Click += new System.EventHandler(this.lblFile_Click);
             // 
@@ -873,7 +875,7 @@ namespace GWatch
             this.chkAlternative.TabIndex = 13;
             this.chkAlternative.Text = "Alternative Playback";
             this.chkAlternative.Visible = false;
-            this.chkAlternative.CheckStateChanged += new System.EventHandler(this.chkAlternative_CheckStateChanged);
+            this.chkAlternative.CheckedChanged += new System.EventHandler(this.chkAlternative_CheckStateChanged);
             // 
             // lblCSound
             // 
@@ -915,7 +917,7 @@ namespace GWatch
             this.chkVibrate.TabIndex = 3;
             this.chkVibrate.Text = "Vibrate";
             this.chkVibrate.Visible = false;
-            this.chkVibrate.CheckStateChanged += new System.EventHandler(this.chkVibrate_CheckStateChanged);
+            this.chkVibrate.CheckedChanged += new System.EventHandler(this.chkVibrate_CheckStateChanged);
             // 
             // pictVibrateFalse
             // 
@@ -1077,7 +1079,7 @@ namespace GWatch
             this.chkGPS.TabIndex = 8;
             this.chkGPS.Text = "Activate GPS";
             this.chkGPS.Visible = false;
-            this.chkGPS.CheckStateChanged += new System.EventHandler(this.chkGPS_CheckStateChanged);
+            this.chkGPS.CheckedChanged += new System.EventHandler(this.chkGPS_CheckStateChanged);
             // 
             // lblGPS
             // 
@@ -1186,7 +1188,7 @@ namespace GWatch
             this.lblButtonSplit.Size = new System.Drawing.Size(220, 20);
             this.lblButtonSplit.TabIndex = 6;
             this.lblButtonSplit.Text = "<tap here to assign to a button>";
-            this.lblButtonSplit.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.lblButtonSplit.TextAlign = System.Drawing.ContentAlignment.TopLeft;
             this.lblButtonSplit.Click += new System.EventHandler(this.lblButtonSplit_Click);
             // 
             // lblButtonStartStop
@@ -1198,7 +1200,7 @@ namespace GWatch
             this.lblButtonStartStop.Size = new System.Drawing.Size(220, 20);
             this.lblButtonStartStop.TabIndex = 6;
             this.lblButtonStartStop.Text = "<tap here to assign to a button>";
-            this.lblButtonStartStop.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.lblButtonStartStop.TextAlign = System.Drawing.ContentAlignment.TopLeft;
             this.lblButtonStartStop.Click += new System.EventHandler(this.lblButtonStartStop_Click);
             // 
             // lblButtonBacklight
@@ -1210,7 +1212,7 @@ namespace GWatch
             this.lblButtonBacklight.Size = new System.Drawing.Size(220, 20);
             this.lblButtonBacklight.TabIndex = 6;
             this.lblButtonBacklight.Text = "<tap here to assign to a button>";
-            this.lblButtonBacklight.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.lblButtonBacklight.TextAlign = System.Drawing.ContentAlignment.TopLeft;
             this.lblButtonBacklight.Click += new System.EventHandler(this.lblButtonBacklight_Click);
             // 
             // pictBacklightOffAfterKeyPressTrue
@@ -1251,7 +1253,7 @@ namespace GWatch
             this.chkBacklightOffAfterKeyPress.TabIndex = 2;
             this.chkBacklightOffAfterKeyPress.Text = "Turn backlight off after button press";
             this.chkBacklightOffAfterKeyPress.Visible = false;
-            this.chkBacklightOffAfterKeyPress.CheckStateChanged += new System.EventHandler(this.chkBacklightOffAfterKeyPress_CheckStateChanged);
+            this.chkBacklightOffAfterKeyPress.CheckedChanged += new System.EventHandler(this.chkBacklightOffAfterKeyPress_CheckStateChanged);
             // 
             // lblStartStop
             // 
