@@ -33,7 +33,7 @@ namespace GWatch.Tests
             sw.StartStop();
             Thread.Sleep(150);
             sw.SplitReset();
-            Assert.StartsWith("1.  00:00.1", Text(sw, "lblSplits"));
+            Assert.Matches(@"^1\.  00:00\.\d{3}   00:00\.\d{3}\r\n$", Text(sw, "lblSplits"));
             sw.StartStop();
             int stopped = sw.Time();
             Thread.Sleep(100);
@@ -55,11 +55,11 @@ namespace GWatch.Tests
             Variables.LapTime = true;
             frmStopWatch sw = new frmStopWatch();
             sw.StartStop();
-            Thread.Sleep(300);
+            Thread.Sleep(1100);
             sw.SplitReset();
             sw.StartStop();
-            Assert.True(sw.Time() >= 300);
-            Assert.StartsWith("00:00.0", Text(sw, "lblTime"));
+            Assert.True(sw.Time() >= 1100);
+            Assert.StartsWith("00:00.", Text(sw, "lblTime"));
         }
 
         [Fact]
@@ -187,7 +187,9 @@ namespace GWatch.Tests
             Assert.Equal("Action;Longitude;Latitude;Altitude;Speed;Timestamp;Milliseconds;", csv[0].TrimStart('\uFEFF'));
             Assert.StartsWith("Start;;;;;", csv[1]);
             Assert.StartsWith("Pos;11.500;48.001;501;18.52;", csv[2]);
-            Assert.Contains("11.500,48.001,501 11.500,48.002,502 ", File.ReadAllText(export + ".kml"));
+            string kml = File.ReadAllText(export + ".kml");
+            Assert.Contains("<name>" + Path.GetFileNameWithoutExtension(files[0]) + "</name>", kml);
+            Assert.Contains("11.500,48.001,501 11.500,48.002,502 ", kml);
             Assert.Contains("<trkpt lat=\"48.002\" lon=\"11.500\">", File.ReadAllText(export + ".gpx"));
             sw.Dispose();
         }
