@@ -269,7 +269,6 @@ namespace GWatch
             IsRunning = false;
             tmrCountdown.Enabled = false;
             AlarmStop();
-            Rest = 0;
             nmrTime_ValueChanged(this, EventArgs.Empty);
         }
 
