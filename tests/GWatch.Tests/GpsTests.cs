@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net.Sockets;
@@ -17,20 +18,18 @@ namespace GWatch.Tests
             Fixture.Defaults();
         }
 
-        private static MyGPS Start(int driver, string port, out ManualResetEvent stopped, ref string errors)
+        /// <summary>
+        /// Set when the run ends, as it does at the end of a file.
+        /// </summary>
+        private static ManualResetEvent Stopped(MyGPS gps)
         {
-            Variables.GPSDriver = driver;
-            MyGPS gps = new MyGPS();
-            gps.ComPort = port;
             ManualResetEvent done = new ManualResetEvent(false);
-            stopped = done;
             gps.GpsCommState += delegate(object s, GpsCommStateEventArgs e)
             {
                 if (e.State == States.Stopping)
                     done.Set();
             };
-            gps.Start();
-            return gps;
+            return done;
         }
 
         [Fact]
@@ -44,17 +43,28 @@ namespace GWatch.Tests
                 Fixture.Nmea("GPGSV,2,2,05,20,45,237,") +
                 Fixture.Nmea("GPGSA,A,3,04,05,,09,,,,,,,,,2.5,1.3,2.1") +
                 Fixture.Nmea("GPVTG,054.7,T,034.4,M,005.5,N,010.2,K") +
-                Fixture.Nmea("GPRMC,123521.00,A,4807.038,N,01131.000,E,99.0,084.4,230394,003.1,W").Replace("99.0", "98.0") +
+                Fixture.Nmea("GPGLL,5130.000,N,00007.500,W,123521.00,A") +
+                Fixture.Nmea("GPRMC,123522.00,A,4807.038,N,01131.000,E,99.0,084.4,230394,003.1,W").Replace("99.0", "98.0") +
                 "$GPGLL," + new string('9', 90) + "\r\n");
-            string error = "";
-            ManualResetEvent stopped;
-            MyGPS gps = Start(2, port, out stopped, ref error);
-            gps.Error += delegate(object s, Exception ex, string message, string data) { if (error == "") error = message; };
+            Variables.GPSDriver = 2;
+            MyGPS gps = new MyGPS();
+            gps.ComPort = port;
+            ManualResetEvent stopped = Stopped(gps);
+            List<decimal[]> positions = new List<decimal[]>();
+            gps.Position += delegate(object s, Position p) { positions.Add(new decimal[] { p.Latitude_Decimal, p.Longitude_Decimal }); };
+            Movement mov = null;
+            gps.Movement += delegate(object s, Movement m) { mov = m; };
+            gps.Start();
             Assert.True(stopped.WaitOne(10000));
 
-            Assert.Equal(-48.1173m, Math.Round(gps.Pos.Latitude_Decimal, 4));
-            Assert.Equal(-11.516667m, Math.Round(gps.Pos.Longitude_Decimal, 6));
+            // RMC south and west, then GLL north and west
+            Assert.Equal(-48.1173m, Math.Round(positions[0][0], 4));
+            Assert.Equal(-11.516667m, Math.Round(positions[0][1], 6));
+            Assert.Equal(51.5m, positions[positions.Count - 1][0]);
+            Assert.Equal(-0.125m, positions[positions.Count - 1][1]);
             Assert.Equal(545.4m, gps.Pos.Altitude);
+            Assert.Equal(5.5m, mov.SpeedKnots);
+            Assert.Equal(13.95m, mov.SpeedKnotsAverage);
             Assert.Equal(StatusType.Active, gps.GpsState);
             Assert.Equal(Fix_Indicator.Mode3D, gps.FixIndicator);
             Assert.Equal(2.5m, gps.Pdop);
@@ -63,6 +73,7 @@ namespace GWatch.Tests
             Assert.True(gps.Satellites[4].Active);
             Assert.Equal(20, gps.Satellites[0].ID);
             // the bad checksum is reported and dropped, the over-long line dropped silently
+            Assert.Equal(7, positions.Count);
             Assert.StartsWith("Checksum failed", gps.LastError);
             File.Delete(port);
         }
@@ -155,9 +166,10 @@ namespace GWatch.Tests
             File.WriteAllText(port, Fixture.Nmea("GPGGA,123520.00,5130.000,N,00007.500,W,1,08,0.9,35.0,M,46.9,M,,"));
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"System\CurrentControlSet\GPS Intermediate Driver\Multiplexer"))
                 key.SetValue("DriverInterface", port);
-            string error = "";
-            ManualResetEvent stopped;
-            MyGPS gps = Start(0, "COM9:", out stopped, ref error);
+            Variables.GPSDriver = 0;
+            MyGPS gps = new MyGPS();
+            ManualResetEvent stopped = Stopped(gps);
+            gps.Start();
             Assert.True(stopped.WaitOne(10000));
             Assert.Equal(35.0m, gps.Pos.Altitude);
             File.Delete(port);
