@@ -292,8 +292,6 @@ namespace GWatch
             pictExit.Image = Images.Exit;
             pictDisplayOff.Image = Images.DisplayOff;
             pictOptions.Image = Images.Options;
-            pictGPS.Image = null;
-            pictBattery.Image = null;
             ShowButtons();
             ShowGPS();
             tmrStatus_Tick(this, EventArgs.Empty);
@@ -615,7 +613,6 @@ namespace GWatch
 
         private void pictGPS_MouseUp(object sender, MouseEventArgs e)
         {
-            pictGPS.Image = null;
             ShowGPS();
         }
 
