@@ -396,10 +396,9 @@ namespace GWatch
         /// <returns></returns>
         public static string FormatAltitude(decimal d)
         {
-            // Uses the same unit switching as FormatDistance but rounds to a whole number by
-            // adding 0.5 and converting. Because Convert.ToInt32 on a decimal rounds half to even,
-            // for example 1500 m gives 1.5 + 0.5 = 2.0, shown as "2 km". Values from 1 km up
-            // therefore lose all precision below the kilometre.
+            // Uses the same unit switching as FormatDistance but rounds to the nearest whole
+            // number, halves up: for example 1500 m gives 1.5 + 0.5 = 2.0, shown as "2 km".
+            // Values from 1 km up therefore lose all precision below the kilometre.
             decimal ld = d;
             string postfix;
             if (Variables.MetricUnits == true)
@@ -413,7 +412,7 @@ namespace GWatch
                 if (ld == 0)
                     return "";
 
-                return Convert.ToString(Convert.ToInt32(ld + 0.5m)) + postfix;
+                return Convert.ToString(Convert.ToInt32(Math.Floor(ld + 0.5m))) + postfix;
             }
 
             postfix = " ft";
@@ -427,7 +426,7 @@ namespace GWatch
             if (ld == 0)
                 return "";
 
-            return Convert.ToString(Convert.ToInt32(ld + 0.5m)) + postfix;
+            return Convert.ToString(Convert.ToInt32(Math.Floor(ld + 0.5m))) + postfix;
         }
         public static void SetColor(ref Label l)
         {

@@ -2710,10 +2710,9 @@ namespace GWatch
                                                   Convert.ToInt32(K[5].Remove(11, 4).Remove(0, 9)),
                                                   Convert.ToInt32(K[5].Remove(13, 2).Remove(0, 11)),
                                                   Convert.ToInt32(K[5].Remove(0, 13)));
-                                // Resume lines only add to the offset that is applied to later
-                                // position lines. D is still the Start time here, not the last
-                                // stop.
-                                int1 += D3.Millisecond - D.Millisecond;
+                                // Each Resume adds its pause, from the last StopTime to the
+                                // Resume, to the offset that is applied to later position lines.
+                                int1 += Convert.ToInt32((D3 - D2).TotalMilliseconds);
                                 K[5] = D3.ToShortDateString() + " " + D3.ToLongTimeString();
 
                             }
@@ -2736,7 +2735,7 @@ namespace GWatch
                             {
                                 if (Variables.MetricUnits == false)
                                 {
-                                    double Result = Convert.ToDouble(K[4]);
+                                    double Result = Convert.ToDouble(K[4], ci);
                                     // Speed is stored in metric units and converted only when
                                     // imperial units are selected. 10 becomes about 6.2137.
                                     Result *= 0.621371192;
@@ -3146,7 +3145,7 @@ namespace GWatch
                                                   Convert.ToInt32(K[5].Remove(11, 4).Remove(0, 9)),
                                                   Convert.ToInt32(K[5].Remove(13, 2).Remove(0, 11)),
                                                   Convert.ToInt32(K[5].Remove(0, 13)));
-                                int1 += D3.Millisecond - D.Millisecond;
+                                int1 += Convert.ToInt32((D3 - D2).TotalMilliseconds);
                                 K[5] = D3.ToShortDateString() + " " + D3.ToLongTimeString();
 
                             }
@@ -3163,7 +3162,7 @@ namespace GWatch
                                 {
                                     if (Variables.MetricUnits == false)
                                     {
-                                        double Result = Convert.ToDouble(K[4]);
+                                        double Result = Convert.ToDouble(K[4], ci);
                                         Result *= 0.621371192;
                                         K[4] = Result.ToString("G", ci);
                                     }

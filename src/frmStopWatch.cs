@@ -462,10 +462,12 @@ namespace GWatch
             Position P = gps.Pos;
             LastFix = P.SatTime;
             lblAltitude.Text = Functions.FormatAltitude(P.Altitude);
+            // the leg is taken at every fix, so ground covered while stopped is not counted
+            decimal Leg = gps.CalculateDistance(Units.Kilometers);
             if (!IsRunning)
                 return;
 
-            Distance += gps.CalculateDistance(Units.Kilometers);
+            Distance += Leg;
             lblDistance.Text = Functions.FormatDistance(Distance * 1000);
             decimal Speed = Mov == null ? 0 : Mov.SpeedKph;
             CultureInfo ci = CultureInfo.InvariantCulture;

@@ -153,10 +153,18 @@ namespace GWatch.Tests
             Send(client, Variables.gps, "100002.00", "4800.120", 502);
             sw.CheckGPS();
             sw.AutoSplit();
-            Assert.Equal("111.12 m", Text(sw, "lblDistance").Replace(",", "."));
+            Assert.Equal("222.24 m", Text(sw, "lblDistance").Replace(",", "."));
             Assert.Equal("502 m", Text(sw, "lblAltitude"));
             sw.StartStop();
+            // ground covered while the watch is stopped is not counted
+            Send(client, Variables.gps, "100003.00", "4800.180", 501.2m);
+            sw.CheckGPS();
+            Assert.Equal("501 m", Text(sw, "lblAltitude"));
+            Thread.Sleep(2000);
             sw.StartStop();
+            Send(client, Variables.gps, "100004.00", "4800.240", 504);
+            sw.CheckGPS();
+            Assert.Equal("333.36 m", Text(sw, "lblDistance").Replace(",", "."));
             sw.StartStop();
             sw.SplitReset();
             client.Close();
@@ -166,31 +174,42 @@ namespace GWatch.Tests
             Assert.Single(files);
             Assert.Matches(@"[/\\]\d{8}_\d{6}_001\.txt$", files[0]);
             string[] records = Array.ConvertAll(File.ReadAllLines(files[0]), l => Crypto.decrypt3des(l, Variables.KeySeed));
-            Assert.Equal(7, records.Length);
+            Assert.Equal(8, records.Length);
             Assert.Matches(@"^Start;;;;;\d{8}_\d{6}$", records[0]);
             Assert.Matches(@"^Pos;48\.001;11\.500;501;18\.52;\d+$", records[1]);
             Assert.Matches(@"^Pos;48\.002;11\.500;502;18\.52;\d+$", records[2]);
             Assert.Matches(@"^Split;;;;;\d+$", records[3]);
             Assert.Matches(@"^StopTime;;;;;\d{8}_\d{6}$", records[4]);
             Assert.Matches(@"^Resume;;;;;\d{8}_\d{6}$", records[5]);
-            Assert.Matches(@"^StopTime;;;;;\d{8}_\d{6}$", records[6]);
+            Assert.Matches(@"^Pos;48\.004;11\.500;504;18\.52;\d+$", records[6]);
+            Assert.Matches(@"^StopTime;;;;;\d{8}_\d{6}$", records[7]);
 
             frmOptions options = new frmOptions();
             options.MyMother(sw);
             System.Windows.Forms.Timer answer = Fixture.DismissMessageBoxes();
+            // imperial speeds where the decimal mark is a comma
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            Variables.MetricUnits = false;
             Invoke(options, "pictCVS_Click");
             Invoke(options, "pictKML_Click");
             Invoke(options, "pictGPX_Click");
+            Thread.CurrentThread.CurrentCulture = culture;
             answer.Stop();
             string export = Functions.StartupPath + "/exports/" + Path.GetFileNameWithoutExtension(files[0]);
             string[] csv = File.ReadAllLines(export + ".csv");
             Assert.Equal("Action;Longitude;Latitude;Altitude;Speed;Timestamp;Milliseconds;", csv[0].TrimStart('\uFEFF'));
             Assert.StartsWith("Start;;;;;", csv[1]);
-            Assert.StartsWith("Pos;11.500;48.001;501;18.52;", csv[2]);
+            Assert.StartsWith("Pos;11.500;48.001;501;11.50", csv[2]);
             string kml = File.ReadAllText(export + ".kml");
             Assert.Contains("<name>" + Path.GetFileNameWithoutExtension(files[0]) + "</name>", kml);
             Assert.Contains("11.500,48.001,501 11.500,48.002,502 ", kml);
-            Assert.Contains("<trkpt lat=\"48.002\" lon=\"11.500\">", File.ReadAllText(export + ".gpx"));
+            string gpx = File.ReadAllText(export + ".gpx");
+            Assert.Contains("<trkpt lat=\"48.002\" lon=\"11.500\">", gpx);
+            // the point after the Resume is timed after the pause, not before the Resume
+            DateTime resume = DateTime.ParseExact(records[5].Substring(11), "yyyyMMdd_HHmmss", null);
+            DateTime point = DateTime.ParseExact(System.Text.RegularExpressions.Regex.Matches(gpx, "<time>(.*?)</time>")[2].Groups[1].Value, "yyyy-MM-ddTHH:mm:ss.fffZ", null);
+            Assert.True(point > resume.AddSeconds(-1), point + " before " + resume);
             sw.Dispose();
         }
     }
