@@ -319,6 +319,7 @@ namespace GWatch
             // 
             // cmbAutomaticSplit
             // 
+            this.cmbAutomaticSplit.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbAutomaticSplit.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
             this.cmbAutomaticSplit.Items.Add("minutes");
             this.cmbAutomaticSplit.Items.Add("kilometers");
@@ -997,6 +998,7 @@ namespace GWatch
             // 
             // cmbCOMPort
             // 
+            this.cmbCOMPort.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbCOMPort.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
             this.cmbCOMPort.Items.Add("COM0:");
             this.cmbCOMPort.Items.Add("COM1:");
@@ -1026,6 +1028,7 @@ namespace GWatch
             // 
             // cmbBaudrate
             // 
+            this.cmbBaudrate.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbBaudrate.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
             this.cmbBaudrate.Items.Add("1200");
             this.cmbBaudrate.Items.Add("2400");
@@ -1154,6 +1157,7 @@ namespace GWatch
             // 
             // cmbBluetooth
             // 
+            this.cmbBluetooth.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbBluetooth.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
             this.cmbBluetooth.Location = new System.Drawing.Point(7, 36);
             this.cmbBluetooth.Name = "cmbBluetooth";
@@ -2142,17 +2146,17 @@ namespace GWatch
             }
 
             // buttons
-            if ((lblButtonStartStop.Text != btnString) && (lblButtonStartStop.Text != btnAssign))
+            if (lblButtonStartStop.Text != btnAssign)
             {
-                Variables.ButtonStartStop = lblButtonStartStop.Text;
+                Variables.ButtonStartStop = lblButtonStartStop.Text == btnString ? "" : lblButtonStartStop.Text;
             }
-            if ((lblButtonSplit.Text != btnString) && (lblButtonSplit.Text != btnAssign))
+            if (lblButtonSplit.Text != btnAssign)
             {
-                Variables.ButtonSplit = lblButtonSplit.Text;
+                Variables.ButtonSplit = lblButtonSplit.Text == btnString ? "" : lblButtonSplit.Text;
             }
-            if ((lblButtonBacklight.Text != btnString) && (lblButtonBacklight.Text != btnAssign))
+            if (lblButtonBacklight.Text != btnAssign)
             {
-                Variables.ButtonBacklight = lblButtonBacklight.Text;
+                Variables.ButtonBacklight = lblButtonBacklight.Text == btnString ? "" : lblButtonBacklight.Text;
             }
             Variables.BacklightOffAfterKeyPress = chkBacklightOffAfterKeyPress.Checked;
 

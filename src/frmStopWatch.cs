@@ -660,9 +660,7 @@ namespace GWatch
         {
             string Key = KeyName(e.KeyCode);
             bool Off = Variables.IsDisplayOff;
-            if (Key == "")
-                return;
-            if (Key == Variables.ButtonStartStop || Key == Variables.ButtonSplit)
+            if (Key != "" && (Key == Variables.ButtonStartStop || Key == Variables.ButtonSplit))
             {
                 if (Key == Variables.ButtonStartStop)
                     StartStop();
@@ -671,7 +669,7 @@ namespace GWatch
                 if (Off && !Variables.BacklightOffAfterKeyPress)
                     Functions.ForcePower();
             }
-            else if (Key == Variables.ButtonBacklight && !Off)
+            else if (Key != "" && Key == Variables.ButtonBacklight && !Off)
             {
                 Functions.ForceSuspend();
             }

@@ -46,6 +46,23 @@ namespace GWatch.Tests
         }
 
         [Fact]
+        public void AKeyMovedToAnotherJobLeavesTheFirstUnassigned()
+        {
+            Fixture.Defaults();
+            Variables.ButtonStartStop = "Enter";
+            frmStopWatch sw = new frmStopWatch();
+            frmOptions options = Open(sw);
+            StopWatchTests.Invoke(options, "lblButtonBacklight_Click");
+            typeof(frmOptions).GetMethod("frmOptions_KeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(options, new object[] { options, new KeyEventArgs(Keys.Enter) });
+            StopWatchTests.Invoke(options, "pictOK_Click");
+            Assert.Equal("", Variables.ButtonStartStop);
+            Assert.Equal("Enter", Variables.ButtonBacklight);
+            File.Delete(Functions.StartupPath + "/settings.xml");
+            sw.Dispose();
+        }
+
+        [Fact]
         public void ChangingTheAccessMethodRestartsTheGps()
         {
             Fixture.Defaults();

@@ -98,6 +98,11 @@ namespace GWatch.Tests
             int stopped = sw.Time();
             Thread.Sleep(20);
             Assert.Equal(stopped, sw.Time());
+
+            // any other key turns the display back on
+            sw.frmStopWatch_KeyUp(sw, new KeyEventArgs(Keys.Up));
+            sw.frmStopWatch_KeyUp(sw, new KeyEventArgs(Keys.Escape));
+            Assert.False(Variables.IsDisplayOff);
         }
 
         [Fact]
