@@ -287,9 +287,9 @@ namespace GWatch
                 IsRunning = false;
                 tmrCountdown.Enabled = false;
                 ShowCountdown();
+                AlarmStart();
                 // The message waits in its own timer until this tick has returned.
                 tmrAlarm.Enabled = true;
-                AlarmStart();
             }
         }
 
@@ -319,7 +319,14 @@ namespace GWatch
                 ProcessStartInfo Proc = new ProcessStartInfo();
                 Proc.UseShellExecute = true;
                 Proc.FileName = Variables.CSound;
-                Process.Start(Proc);
+                try
+                {
+                    Process.Start(Proc);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "G-Watch error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                }
             }
             else
             {

@@ -156,6 +156,16 @@ namespace GWatch
             DirectoryInfo D = new DirectoryInfo(Path);
             if (!D.Exists)
                 D = new DirectoryInfo(System.IO.Path.GetPathRoot(D.FullName));
+            DirectoryInfo[] Dirs;
+            try
+            {
+                Dirs = D.GetDirectories();
+            }
+            catch (UnauthorizedAccessException)
+            {
+                D = new DirectoryInfo(System.IO.Path.GetPathRoot(D.FullName));
+                Dirs = D.GetDirectories();
+            }
             Folder = D.FullName;
             lblFolder.Text = Folder;
             lstFiles.Items.Clear();
@@ -166,7 +176,6 @@ namespace GWatch
                 Entries.Add(D.Parent.FullName);
                 lstFiles.Items.Add("..");
             }
-            DirectoryInfo[] Dirs = D.GetDirectories();
             Array.Sort(Dirs, delegate(DirectoryInfo A, DirectoryInfo B) { return string.Compare(A.Name, B.Name); });
             foreach (DirectoryInfo S in Dirs)
             {

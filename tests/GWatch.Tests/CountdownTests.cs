@@ -78,6 +78,12 @@ namespace GWatch.Tests
             cd.AlarmStart();
             Assert.Null(cd.Sound);
             Fixture.WaitFor(() => File.Exists(opened));
+
+            // a file the shell cannot open is reported, and the countdown goes on
+            Variables.CSound = "/nonexistent.wma";
+            System.Windows.Forms.Timer answer = Fixture.DismissMessageBoxes();
+            cd.AlarmStart();
+            answer.Stop();
         }
 
         [Fact]
