@@ -1970,6 +1970,7 @@ namespace GWatch
             // MyMother before the form closes.
             this.KeyPreview = false;
             StartMother.KeyPreview = true;
+            StartMother.Focus();
 
             // The resize animation is stopped so it does not tick on a form that is being
             // disposed.
