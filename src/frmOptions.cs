@@ -2736,11 +2736,10 @@ namespace GWatch
                             }
 
                             // speed unit
-                            if (K[4].Length > 0 && Functions.IsDouble(K[4]))
+                            if (K[4].Length > 0 && double.TryParse(K[4], NumberStyles.Float, ci, out double Result))
                             {
                                 if (Variables.MetricUnits == false)
                                 {
-                                    double Result = Convert.ToDouble(K[4], ci);
                                     // Speed is stored in metric units and converted only when
                                     // imperial units are selected. 10 becomes about 6.2137.
                                     Result *= 0.621371192;
@@ -3163,11 +3162,10 @@ namespace GWatch
                                 T = T.AddMilliseconds(Convert.ToDouble(K[5]));
 
                                 // speed unit
-                                if (K[4].Length > 0 && Functions.IsDouble(K[4]))
+                                if (K[4].Length > 0 && double.TryParse(K[4], NumberStyles.Float, ci, out double Result))
                                 {
                                     if (Variables.MetricUnits == false)
                                     {
-                                        double Result = Convert.ToDouble(K[4], ci);
                                         Result *= 0.621371192;
                                         K[4] = Result.ToString("G", ci);
                                     }

@@ -194,7 +194,7 @@ namespace GWatch.Tests
             System.Windows.Forms.Timer answer = Fixture.DismissMessageBoxes();
             // imperial speeds where the decimal mark is a comma
             System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
             Variables.MetricUnits = false;
             Invoke(options, "pictCVS_Click");
             Invoke(options, "pictKML_Click");
