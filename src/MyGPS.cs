@@ -44,6 +44,8 @@ namespace GWatch
                         gpsStream = new FileStream(ComPort, FileMode.Open, FileAccess.Read);
                         break;
                     default:
+                        // the run connects a new stream to the device
+                        gpsStream = null;
                         DeviceName = BTName;
                         DeviceAddress = BTAddress;
                         break;

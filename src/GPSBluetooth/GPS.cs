@@ -98,9 +98,10 @@ namespace GWatch.GPSBluetooth
             catch
             { }
 
-            // A demo run has no radio to close down, so it goes straight to Stopped. A live run
-            // passes through Stopping.
-            if (demomodeon == true)
+            // A demo run has no radio to close down, so it goes straight to Stopped, as does a run
+            // whose reader has not started or has ended. A live run passes through Stopping until
+            // its reader ends.
+            if (demomodeon == true || thrd2 == null || !thrd2.IsAlive)
             {
                 setstate = States.Stopped;
             }
@@ -116,7 +117,10 @@ namespace GWatch.GPSBluetooth
             // open serial port           
             setstate = States.Opening;
             reset_gps_vars();
+            this.close = false;
             
+            // Removed first, so that a run started again parses each sentence once.
+            DataReceived -= new DataReceivedEventHandler(GPS_DataReceived);
             DataReceived += new DataReceivedEventHandler(GPS_DataReceived);
             if (demomodeon == false && gpsStream == null)
             {
@@ -142,6 +146,7 @@ namespace GWatch.GPSBluetooth
                 {
                     OnError(null, "Bluetooth device " + this.devicename + " not found!", "");
                     setstate = States.Stopped; 
+                    cp.Dispose();
                     return;
                 }
                 
@@ -227,18 +232,21 @@ namespace GWatch.GPSBluetooth
                 }
                 catch (System.IO.IOException ex)
                 {
-                    if(ex.InnerException.GetType() == typeof(System.Net.Sockets.SocketException))
+                    // Reported through Error, since nothing catches an exception on this thread.
+                    if(ex.InnerException is System.Net.Sockets.SocketException)
                     {
                         int errorCode = ((SocketException)ex.InnerException).ErrorCode;
                         Stop();
                         state = States.Stopped;
-                        throw new Exception(String.Format("SocketException - error code: {0}", errorCode));
+                        OnError(ex, String.Format("SocketException - error code: {0}", errorCode), "");
+                        return;
                     }
                     else
                     {
                         Stop();
                         state = States.Stopped;
-                        throw new Exception("IOException while trying to read from GPS");
+                        OnError(ex, "IOException while trying to read from GPS", "");
+                        return;
                     }
                 }
                 catch (Exception ex)
@@ -255,9 +263,9 @@ namespace GWatch.GPSBluetooth
                         charread = Encoding.ASCII.GetString(buffer, 0, 1);
                         if (charread == "\n")
                         {
-                            // The character just before LF is dropped, which removes the CR of a
-                            // CR LF line ending.
-                            strtosend = strreceived.Substring(0, strreceived.Length - 1);
+                            // The CR of a CR LF line ending is dropped; a LF with nothing before it
+                            // sends an empty line.
+                            strtosend = strreceived.TrimEnd('\r');
                             OnDataReceived(strtosend);
                             strtosend = "";
                             strreceived = "";
@@ -323,17 +331,17 @@ namespace GWatch.GPSBluetooth
             double v1 = Math.Sin(lat1) * Math.Sin(lat2);
             double v2 = Math.Cos(lat1) * Math.Cos(lat2) * Math.Cos(lon2 - lon1);
             // Spherical law of cosines. The central angle in degrees times 60 gives nautical
-            // miles, since one arc minute is one nautical mile; 1 degree of latitude gives 60. The
-            // Misc conversion result is then divided by 1000.
+            // miles, since one arc minute is one nautical mile; 1 degree of latitude gives 60. Metres
+            // are divided by 1000 into kilometres.
             double v = 60 * (Math.Acos(v1 + v2)) / degtorad;
             switch (unit)
             {
                 case Units.Miles: // Distance in miles
-                    return (((GWatch.IO.Serial.GPS.Misc.NmToMiles((decimal)v)) / 1000));
+                    return GWatch.IO.Serial.GPS.Misc.NmToMiles((decimal)v);
                 case Units.Kilometers: // Distance in kilometres
                     return (((GWatch.IO.Serial.GPS.Misc.NmToMeters((decimal)v)) / 1000));
                 case Units.Knots: // Distance in knots
-                    return (((GWatch.IO.Serial.GPS.Misc.ToDecimal((decimal)v))) / 1000);
+                    return GWatch.IO.Serial.GPS.Misc.ToDecimal((decimal)v);
             }
             return 0;
         }
@@ -405,11 +413,11 @@ namespace GWatch.GPSBluetooth
             switch (unit)
             {
                 case Units.Miles: // Distance in miles
-                    return (((GWatch.IO.Serial.GPS.Misc.NmToMiles((decimal)v)) / 1000));
+                    return GWatch.IO.Serial.GPS.Misc.NmToMiles((decimal)v);
                 case Units.Kilometers: // Distance in kilometres
                     return (((GWatch.IO.Serial.GPS.Misc.NmToMeters((decimal)v)) / 1000));
                 case Units.Knots: // Distance in knots
-                    return (((GWatch.IO.Serial.GPS.Misc.ToDecimal((decimal)v))) / 1000);
+                    return GWatch.IO.Serial.GPS.Misc.ToDecimal((decimal)v);
             }
             return 0;
         }
@@ -779,6 +787,7 @@ namespace GWatch.GPSBluetooth
             {
                 OnDataReceived(strline);
             }
+            sr.Close();
 
             setstate = States.Stopped;
         }
@@ -1449,10 +1458,10 @@ namespace GWatch.GPSBluetooth
                 int mins = Convert.ToInt32(strtime.Substring(2, 2));
                 int secs = Convert.ToInt32(strtime.Substring(4, 2));
                 int ms = 0;
-                // Digits after the decimal point are used as the millisecond count as written, so
-                // "123519.250" gives 250.
+                // Digits after the decimal point are the fraction of a second, so "123519.25" and
+                // "123519.250" give 250 ms.
                 if (strtime.Length > 7)
-                    ms = Convert.ToInt32(strtime.Substring(7));
+                    ms = Convert.ToInt32(strtime.Substring(7).PadRight(3, '0').Substring(0, 3));
                 pos.SatTime = new DateTime(year, month, day, hours, mins, secs, ms);
             }
             catch (Exception ex)
@@ -1477,7 +1486,7 @@ namespace GWatch.GPSBluetooth
                 int secs = Convert.ToInt32(strtime.Substring(4, 2));
                 int ms = 0;
                 if (strtime.Length > 7)
-                    ms = Convert.ToInt32(strtime.Substring(7));
+                    ms = Convert.ToInt32(strtime.Substring(7).PadRight(3, '0').Substring(0, 3));
 
                 pos.SatDate = new DateTime(year, month, day, hours, mins, secs, ms);
             }

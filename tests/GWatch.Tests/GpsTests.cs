@@ -36,7 +36,8 @@ namespace GWatch.Tests
         public void SentencesFromAPortReadAsFileReachTheParser()
         {
             string port = Path.GetTempFileName();
-            File.WriteAllText(port,
+            // the read begins between the CR and the LF of a line
+            File.WriteAllText(port, "\n" +
                 Fixture.Nmea("GPRMC,123519.00,A,4807.038,S,01131.000,W,022.4,084.4,230394,003.1,W") +
                 Fixture.Nmea("GPGGA,123520.00,4807.038,S,01131.000,W,1,08,0.9,545.4,M,46.9,M,,") +
                 Fixture.Nmea("GPGSV,2,1,05,04,40,083,46,05,17,308,41,09,07,344,39,12,22,228,45") +
@@ -88,6 +89,8 @@ namespace GWatch.Tests
             b.Latitude_Fractional = 4900;
             MyGPS gps = new MyGPS();
             Assert.Equal(111.12m, Math.Round(gps.CalculateDistance(a, b, Units.Kilometers), 2));
+            Assert.Equal(60m, Math.Round(gps.CalculateDistance(a, b, Units.Knots), 2));
+            Assert.Equal(69.05m, Math.Round(gps.CalculateDistance(a, b, Units.Miles), 2));
             Assert.Equal(0m, gps.CalculateDistance(a, a, Units.Kilometers));
         }
 
@@ -140,6 +143,27 @@ namespace GWatch.Tests
                 Assert.Equal(-0.125m, gps.Pos.Longitude_Decimal);
                 gps.Dispose();
             }
+            Fixture.WaitFor(() => gps.State == States.Stopped);
+
+            // the same receiver started again reads every sentence once, and measures legs
+            int fixes = 0;
+            gps.Position += delegate(object s, Position p) { fixes++; };
+            gps.Start();
+            Fixture.WaitFor(() => feed.Pending());
+            using (TcpClient client = feed.AcceptTcpClient())
+            {
+                byte[] data = System.Text.Encoding.ASCII.GetBytes(Fixture.Nmea("GPRMC,123521.00,A,5130.000,N,00007.500,W,010.0,0.0,141226,,"));
+                client.GetStream().Write(data, 0, data.Length);
+                Fixture.WaitFor(() => fixes == 1);
+                Assert.Equal(0m, gps.CalculateDistance(Units.Knots));
+                data = System.Text.Encoding.ASCII.GetBytes(Fixture.Nmea("GPRMC,123522.00,A,5131.000,N,00007.500,W,010.0,0.0,141226,,"));
+                client.GetStream().Write(data, 0, data.Length);
+                Fixture.WaitFor(() => gps.Pos.Latitude_Fractional == 5131.000m);
+                Thread.Sleep(100);
+                Assert.Equal(2, fixes);
+                Assert.Equal(1m, Math.Round(gps.CalculateDistance(Units.Knots), 4));
+                gps.Dispose();
+            }
             feed.Stop();
         }
 
@@ -186,6 +210,38 @@ namespace GWatch.Tests
             gps.Start();
             Assert.StartsWith("Could not open the GPS port", error);
             Assert.Equal(States.Stopped, gps.State);
+            // the options dispose of it; a later start is not refused
+            gps.Dispose();
+            Assert.Equal(States.Stopped, gps.State);
+        }
+
+        private class FailingStream : MemoryStream
+        {
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                throw new IOException("link lost");
+            }
+        }
+
+        private class StreamGPS : GWatch.GPSBluetooth.GPS
+        {
+            public void Start(Stream stream)
+            {
+                gpsStream = stream;
+                Start();
+            }
+        }
+
+        [Fact]
+        public void ReadFailureOnALiveLinkIsReported()
+        {
+            StreamGPS gps = new StreamGPS();
+            string error = "";
+            gps.Error += delegate(object s, Exception ex, string message, string data) { error = message; };
+            gps.Start(new FailingStream());
+            Fixture.WaitFor(() => error != "");
+            Assert.Equal("IOException while trying to read from GPS", error);
+            Fixture.WaitFor(() => gps.State == States.Stopped);
         }
     }
 }
