@@ -72,7 +72,11 @@ namespace GWatch
             CryptoStream cs_decrypt = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
 
             StreamReader srDecrypt = new StreamReader(cs_decrypt);
-            return srDecrypt.ReadToEnd().TrimEnd('\0');
+            string output = srDecrypt.ReadToEnd().TrimEnd('\0');
+            srDecrypt.Close();
+            decryptor.Dispose();
+            DES.Clear();
+            return output;
         }
 
         // Returns the checksum string of the input buffer

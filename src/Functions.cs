@@ -122,6 +122,7 @@ namespace GWatch
             if (Variables.PowerManagement != IntPtr.Zero)
             {
                 ReleasePowerRequirement(Variables.PowerManagement);
+                Variables.PowerManagement = IntPtr.Zero;
             }
             // Drops the system to the idle state, which turns the display off while timers and GPS
             // keep running.
@@ -717,8 +718,8 @@ namespace GWatch
                 if (Variables.PressedBmp[Tag] == null) // found nothing, create a pressed one yourself :-P
                 {
                     // With no pressed file, a darkened copy of the normal image is generated. If
-                    // bmp is null, PressedImage returns null and new Bitmap(null) throws.
-                    Variables.PressedBmp[Tag] = new Bitmap(PressedImage(bmp));
+                    // bmp is null too, PressedImage returns null and the slot stays empty.
+                    Variables.PressedBmp[Tag] = (Bitmap)PressedImage(bmp);
                 }
 
                 // disabled buttons are loaded from the disabled folder
@@ -758,7 +759,7 @@ namespace GWatch
 
                     if (Images.SplitP == null) // found nothing, create a pressed one yourself :-P
                     {
-                        Images.SplitP = new Bitmap(PressedImage(bmp));
+                        Images.SplitP = (Bitmap)PressedImage(bmp);
                     }
                 }
                 if (fName2 == "reset.png")
@@ -779,7 +780,7 @@ namespace GWatch
 
                     if (Images.ResetP == null) // found nothing, create a pressed one yourself :-P
                     {
-                        Images.ResetP = new Bitmap(PressedImage(bmp));
+                        Images.ResetP = (Bitmap)PressedImage(bmp);
                     }
                 }
                 if (fName2 == "gps_on.png")
@@ -800,7 +801,7 @@ namespace GWatch
 
                     if (Images.GPSOnP == null) // found nothing, create a pressed one yourself :-P
                     {
-                        Images.GPSOnP = new Bitmap(PressedImage(bmp));
+                        Images.GPSOnP = (Bitmap)PressedImage(bmp);
                     }
                 }
                 if (fName2 == "gps_off.png")
@@ -821,7 +822,7 @@ namespace GWatch
 
                     if (Images.GPSOffP == null) // found nothing, create a pressed one yourself :-P
                     {
-                        Images.GPSOffP = new Bitmap(PressedImage(bmp));
+                        Images.GPSOffP = (Bitmap)PressedImage(bmp);
                     }
                 }
                 if (fName2 == "gps_wait.png")
@@ -842,7 +843,7 @@ namespace GWatch
 
                     if (Images.GPSWaitP == null) // found nothing, create a pressed one yourself :-P
                     {
-                        Images.GPSWaitP = new Bitmap(PressedImage(bmp));
+                        Images.GPSWaitP = (Bitmap)PressedImage(bmp);
                     }
                 }
 
@@ -1110,6 +1111,8 @@ namespace GWatch
                 gxDest = DoAlpha(gxSrc, gxDest, rcSrc, rcSrc, 64);
                 gxDest = DoAlpha(gxSrc, gxDest, rcSrc, rcSrc, 64);
             }
+            gxDest.Dispose();
+            bmp.Dispose();
 
             return img;
         }
@@ -1120,7 +1123,7 @@ namespace GWatch
                 return i;
             Bitmap bmp = new Bitmap(i.Width, i.Height);
             // Makes a single 25% black blend, so disabled images come out lighter than pressed
-            // ones. Only gxSrc is disposed.
+            // ones.
             Image img = new Bitmap(i);
             Graphics gxDest = Graphics.FromImage(img);
             Rectangle rcSrc = new Rectangle(0, 0, i.Width, i.Height);
@@ -1129,6 +1132,8 @@ namespace GWatch
 
                 gxDest = DoAlpha(gxSrc, gxDest, rcSrc, rcSrc, 64);
             }
+            gxDest.Dispose();
+            bmp.Dispose();
 
             return img;
         }
@@ -1137,7 +1142,8 @@ namespace GWatch
         {
             // The source is filled black before each blend, so every pass darkens by the constant
             // alpha, with per-pixel alpha ignored (AlphaFormat 0).
-            gxSrc.FillRectangle(new SolidBrush(Color.Black), srcRect);
+            using (SolidBrush Black = new SolidBrush(Color.Black))
+                gxSrc.FillRectangle(Black, srcRect);
             IntPtr hdcDest = gxDest.GetHdc(), hdcSrc = gxSrc.GetHdc();
             BlendFunction blend;
             blend.BlendOp = 0;

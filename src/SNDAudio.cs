@@ -78,8 +78,10 @@ namespace GWatch
                 
             if( PlayThread != null )
             {
-                PlayThread.Abort();
+                // Cleared before the abort, which ends Stop at once when the worker stops itself.
+                Thread Worker = PlayThread;
                 PlayThread = null;
+                Worker.Abort();
             }
 		}
 
@@ -105,8 +107,12 @@ namespace GWatch
                 SongEnded = true;
             }
 			else
+			{
+				// A missing file ends at once, so the playlist moves on
+				SongEnded = true;
 				// Stop the song
 				this.Stop();
+			}
         }
 
 		// Streams a song in a background thread
@@ -161,17 +167,20 @@ namespace GWatch
         // Checks every delta ms if song ended
         private void CheckSong_Tick(object sender, EventArgs e)
         {
-            // The worker thread sets this flag, and it is read here on the UI thread.
+            // The worker thread sets this flag, and it is read here on the UI thread. It is cleared
+            // before the next song starts, whose worker may set it again at once.
             if(this.SongEnded)
             {
-                this.NextSong();
                 SongEnded = false;
+                this.NextSong();
             }            
         }
 
-        // empty for IDisposable
+        // stops the poll and the playback
 	    public void Dispose()
 	    {
+            CheckSong.Enabled = false;
+            this.Stop();
 	    }
     }
 }

@@ -342,9 +342,7 @@ namespace GWatch
             tmrAlarm.Enabled = false;
             if (Sound != null)
             {
-                Sound.Stop();
-                // a song that ended just before must not start again
-                Sound.SongEnded = false;
+                Sound.Dispose();
                 Sound = null;
             }
             if (Variables.CVibrate)

@@ -2792,7 +2792,7 @@ namespace GWatch
                     SW.WriteLine(@"<?xml version=""1.0"" encoding=""UTF-8""?>");
                     SW.WriteLine(@"<kml creator=""G-Watch"" xmlns=""http://earth.google.com/kml/2.1"">");
                     SW.WriteLine(@"  <Document>");
-                    SW.WriteLine(@"    <name>" + File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "") + "</name>");
+                    SW.WriteLine(@"    <name>" + System.Security.SecurityElement.Escape(File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "")) + "</name>");
                     SW.WriteLine(@"    <Style id=""Style"">");
                     SW.WriteLine(@"      <LineStyle>");
                     SW.WriteLine(@"        <color>d10e0ee6</color>");
@@ -2800,7 +2800,7 @@ namespace GWatch
                     SW.WriteLine(@"      </LineStyle>");
                     SW.WriteLine(@"    </Style>");
                     SW.WriteLine(@"    <Placemark>");
-                    SW.WriteLine(@"      <name>" + File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "") + "</name>");
+                    SW.WriteLine(@"      <name>" + System.Security.SecurityElement.Escape(File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "")) + "</name>");
                     SW.WriteLine(@"      <styleUrl>#Style</styleUrl>");
                     SW.WriteLine(@"      <LineString>");
                     SW.WriteLine(@"        <tessellate>1</tessellate>");
@@ -3098,14 +3098,14 @@ namespace GWatch
                     SW.WriteLine(@"<?xml version=""1.0"" encoding=""UTF-8""?>");
                     SW.WriteLine(@"<gpx version=""1.1"" creator=""G-Watch"" xmlns:xsi=""http://www.w3.org/2001/XMLSchema-instance"" schemaLocation=""http://www.topografix.com/GPX/1/1/gpx.xsd"" xmlns=""http://www.topografix.com/GPX/1/1"">");
                     SW.WriteLine(@"  <metadata>");
-                    SW.WriteLine(@"    <name>" + File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "") + "</name>");
+                    SW.WriteLine(@"    <name>" + System.Security.SecurityElement.Escape(File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "")) + "</name>");
                     SW.WriteLine(@"    <desc></desc>");
                     SW.WriteLine(@"    <link href=""http://www.syvarel.example"">");
                     SW.WriteLine(@"      <text>G-Watch by syvarel</text>");
                     SW.WriteLine(@"    </link>");
                     SW.WriteLine(@"  </metadata>");
                     SW.WriteLine(@"  <trk>");
-                    SW.WriteLine(@"    <name>" + File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "") + "</name>");
+                    SW.WriteLine(@"    <name>" + System.Security.SecurityElement.Escape(File.Replace(Functions.StartupPath + "\\sessions\\", "").Replace(".txt", "")) + "</name>");
                     SW.WriteLine(@"    <trkseg>");
                     tmpPos = "";
                     string tmp = "";

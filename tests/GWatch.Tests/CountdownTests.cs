@@ -56,10 +56,10 @@ namespace GWatch.Tests
             Fixture.WaitFor(() => cd.Sound.SongEnded);
             cd.Reset();
 
+            // a missing file ends at once, so the alarm goes on to try it again
             Variables.CSound = "/nonexistent.wav";
             cd.AlarmStart();
-            Thread.Sleep(200);
-            Assert.False(cd.Sound.SongEnded);
+            Fixture.WaitFor(() => cd.Sound.SongEnded);
             cd.Reset();
         }
 

@@ -20,6 +20,19 @@ namespace GWatch.Tests
             Assert.NotNull(Images.RightSkin);
             // a button without a pressed image gets a generated one
             Assert.NotNull(Variables.PressedBmp[5]);
+
+            // a skin without an image leaves it out
+            Directory.CreateDirectory(Functions.StartupPath + "/gfx/bare");
+            Variables.Skin = "bare";
+            System.Drawing.Bitmap right = null;
+            Variables.PressedBmp[3] = null;
+            Functions.LoadImage(ref right, "right.png", 3);
+            System.Drawing.Bitmap split = null;
+            Images.SplitP = null;
+            Functions.LoadImage(ref split, "split.png", 0);
+            Assert.Null(Variables.PressedBmp[3]);
+            Variables.Skin = "default";
+            Functions.LoadImages();
         }
 
         [Fact]

@@ -189,6 +189,9 @@ namespace GWatch.Tests
             Assert.Matches(@"^Pos;48\.004;11\.500;504;18\.52;\d+$", records[6]);
             Assert.Matches(@"^StopTime;;;;;\d{8}_\d{6}$", records[7]);
 
+            // a session renamed with an ampersand
+            string name = "Run & " + Path.GetFileNameWithoutExtension(files[0]);
+            File.Move(files[0], sessions + "/" + name + ".txt");
             frmOptions options = new frmOptions();
             options.MyMother(sw);
             System.Windows.Forms.Timer answer = Fixture.DismissMessageBoxes();
@@ -201,15 +204,19 @@ namespace GWatch.Tests
             Invoke(options, "pictGPX_Click");
             Thread.CurrentThread.CurrentCulture = culture;
             answer.Stop();
-            string export = Functions.StartupPath + "/exports/" + Path.GetFileNameWithoutExtension(files[0]);
+            string export = Functions.StartupPath + "/exports/" + name;
             string[] csv = File.ReadAllLines(export + ".csv");
             Assert.Equal("Action;Longitude;Latitude;Altitude;Speed;Timestamp;Milliseconds;", csv[0].TrimStart('\uFEFF'));
             Assert.StartsWith("Start;;;;;", csv[1]);
             Assert.StartsWith("Pos;11.500;48.001;501;11.50", csv[2]);
             string kml = File.ReadAllText(export + ".kml");
-            Assert.Contains("<name>" + Path.GetFileNameWithoutExtension(files[0]) + "</name>", kml);
+            System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
+            xml.LoadXml(kml);
+            Assert.Equal(name, xml.GetElementsByTagName("name")[0].InnerText);
             Assert.Contains("11.500,48.001,501 11.500,48.002,502 ", kml);
             string gpx = File.ReadAllText(export + ".gpx");
+            xml.LoadXml(gpx);
+            Assert.Equal(name, xml.GetElementsByTagName("name")[0].InnerText);
             Assert.Contains("<trkpt lat=\"48.002\" lon=\"11.500\">", gpx);
             // the point after the Resume is timed after the pause, not before the Resume
             DateTime resume = DateTime.ParseExact(records[5].Substring(11), "yyyyMMdd_HHmmss", null);
