@@ -331,8 +331,8 @@ namespace GWatch.GPSBluetooth
             double v1 = Math.Sin(lat1) * Math.Sin(lat2);
             double v2 = Math.Cos(lat1) * Math.Cos(lat2) * Math.Cos(lon2 - lon1);
             // Spherical law of cosines. The central angle in degrees times 60 gives nautical
-            // miles, since one arc minute is one nautical mile; 1 degree of latitude gives 60. Metres
-            // are divided by 1000 into kilometres.
+            // miles, since one arc minute is one nautical mile; 1 degree of latitude gives 60.
+            // Metres are divided by 1000 into kilometres.
             double v = 60 * (Math.Acos(v1 + v2)) / degtorad;
             switch (unit)
             {
