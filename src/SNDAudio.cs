@@ -73,7 +73,7 @@ namespace GWatch
             if( IsPlaying )
             {
                 IsPlaying = false;
-                SndStop(SND_SCOPE_PROCESS, (System.IntPtr)0 );
+                SndStop(SND_SCOPE_PROCESS, IntPtr.Zero);
             }
                 
             if( PlayThread != null )

@@ -3153,7 +3153,7 @@ namespace GWatch
                                 K[5] = D3.ToShortDateString() + " " + D3.ToLongTimeString();
 
                             }
-                            else if (Convert.ToString(K[0]) == "Pos")
+                            else if (K[0] == "Pos")
                             {
                                 DateTime T = D;
                                 // The resume offset is added before the point's own offset, in the

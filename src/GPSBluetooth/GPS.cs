@@ -312,10 +312,10 @@ namespace GWatch.GPSBluetooth
 
         public decimal CalculateDistance(Position pos1, Position pos2, Units unit)
         {
-            double lat1 = (double)(double)(pos1.Latitude_Decimal);
-            double lat2 = (double)(double)(pos2.Latitude_Decimal);
-            double lon1 = (double)(double)(pos1.Longitude_Decimal);
-            double lon2 = (double)(double)(pos2.Longitude_Decimal);
+            double lat1 = (double)pos1.Latitude_Decimal;
+            double lat2 = (double)pos2.Latitude_Decimal;
+            double lon1 = (double)pos1.Longitude_Decimal;
+            double lon2 = (double)pos2.Longitude_Decimal;
             // Identical points return 0 before Acos. Rounding can push the cosine sum just above
             // 1, which gives NaN, and casting NaN to decimal throws.
             if ((lat1 == lat2) && (lon1 == lon2))
@@ -358,10 +358,10 @@ namespace GWatch.GPSBluetooth
             {
                 return 0;
             }
-            double lat1 = (double)(double)(pos.Latitude_Decimal_Mem);
-            double lat2 = (double)(double)(pos.Latitude_Decimal);
-            double lon1 = (double)(double)(pos.Longitude_Decimal_Mem);
-            double lon2 = (double)(double)(pos.Longitude_Decimal);
+            double lat1 = (double)pos.Latitude_Decimal_Mem;
+            double lat2 = (double)pos.Latitude_Decimal;
+            double lon1 = (double)pos.Longitude_Decimal_Mem;
+            double lon2 = (double)pos.Longitude_Decimal;
             if ((lat2 == lat1) && (lon2 == lon1))
             {
                 return 0;
@@ -1427,7 +1427,7 @@ namespace GWatch.GPSBluetooth
             try
             {
                 // Some receivers send "nan" for track when it is unknown; that value is skipped.
-                if (strdata[0].Length > 0 && strdata[0].ToString() != "nan")
+                if (strdata[0].Length > 0 && strdata[0] != "nan")
                     mov.Track = Misc.ToDecimal(strdata[0]);
 
                 // VTG field 4 is the speed in knots.
