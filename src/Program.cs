@@ -10,7 +10,7 @@ namespace GWatch
         [MTAThread]
         static void Main()
         {            
-            Functions.PowerPolicyNotify(3, true);
+            Functions.PowerPolicyNotify(Functions.PPN_UNATTENDEDMODE, true);
             Functions.LoadOptions();
             Functions.LoadImages();
 

@@ -2020,7 +2020,7 @@ namespace GWatch
                 {
                     // Keeps the backlight device at full power (D0) until the requirement is
                     // released.
-                    Variables.PowerManagement = Functions.SetPowerRequirement("BKL1:", Functions.CEDevicePowerState.D0, 1, IntPtr.Zero, 0);
+                    Variables.PowerManagement = Functions.SetPowerRequirement("BKL1:", Functions.CEDevicePowerState.D0, Functions.POWER_NAME, IntPtr.Zero, 0);
                 }
                 else
                 {
