@@ -79,7 +79,7 @@ namespace GWatch
         private PictureBox pictFileD;
         private PictureBox pictFileU;
         private PictureBox pictKML;
-        private PictureBox pictCVS;
+        private PictureBox pictCSV;
         private LinkLabel lblFile;
         private Panel pnlRename;
         private Button btnRename;
@@ -177,7 +177,7 @@ namespace GWatch
             this.pictDelete = new System.Windows.Forms.PictureBox();
             this.lblFile = new System.Windows.Forms.LinkLabel();
             this.pictKML = new System.Windows.Forms.PictureBox();
-            this.pictCVS = new System.Windows.Forms.PictureBox();
+            this.pictCSV = new System.Windows.Forms.PictureBox();
             this.lblMonth = new System.Windows.Forms.Label();
             this.lblYear = new System.Windows.Forms.Label();
             this.pictFileD = new System.Windows.Forms.PictureBox();
@@ -592,7 +592,7 @@ namespace GWatch
             this.tabSessions.Controls.Add(this.pictDelete);
             this.tabSessions.Controls.Add(this.lblFile);
             this.tabSessions.Controls.Add(this.pictKML);
-            this.tabSessions.Controls.Add(this.pictCVS);
+            this.tabSessions.Controls.Add(this.pictCSV);
             this.tabSessions.Controls.Add(this.lblMonth);
             this.tabSessions.Controls.Add(this.lblYear);
             this.tabSessions.Controls.Add(this.pictFileD);
@@ -657,16 +657,16 @@ namespace GWatch
             this.pictKML.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictKML_MouseDown);
             this.pictKML.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictKML_MouseUp);
             // 
-            // pictCVS
+            // pictCSV
             // 
-            this.pictCVS.Location = new System.Drawing.Point(0, 186);
-            this.pictCVS.Name = "pictCVS";
-            this.pictCVS.Size = new System.Drawing.Size(120, 36);
-            this.pictCVS.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.pictCVS.Tag = "p13";
-            this.pictCVS.Click += new System.EventHandler(this.pictCVS_Click);
-            this.pictCVS.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictCVS_MouseDown);
-            this.pictCVS.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictCVS_MouseUp);
+            this.pictCSV.Location = new System.Drawing.Point(0, 186);
+            this.pictCSV.Name = "pictCSV";
+            this.pictCSV.Size = new System.Drawing.Size(120, 36);
+            this.pictCSV.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.pictCSV.Tag = "p13";
+            this.pictCSV.Click += new System.EventHandler(this.pictCSV_Click);
+            this.pictCSV.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictCSV_MouseDown);
+            this.pictCSV.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictCSV_MouseUp);
             // 
             // lblMonth
             // 
@@ -1534,7 +1534,7 @@ namespace GWatch
         private int OrigTabHeight;
         private int OrigButtonsTop;
         private int PictCancelHeight;
-        private ArrayList BTAdresses = new ArrayList();
+        private ArrayList BTAddresses = new ArrayList();
 
         private int LevelCurrent;
         private int LevelCount = -1;
@@ -1671,7 +1671,7 @@ namespace GWatch
             //
             // load images
             //
-            pictDelete.Top = pictCVS.Height + pictCVS.Top;
+            pictDelete.Top = pictCSV.Height + pictCSV.Top;
             // The GPX button is put on the row below the CSV button, level with Delete.
             pictGPX.Top = pictDelete.Top;
             Functions.LoadImage(ref pictCancel, Images.Cancel);
@@ -1697,7 +1697,7 @@ namespace GWatch
             Functions.LoadImage(ref pictFileD, Images.Lefts);
             Functions.LoadImage(ref pictFileU, Images.Rights);
             Functions.LoadImage(ref pictKML, Images.kml);
-            Functions.LoadImage(ref pictCVS, Images.csv);
+            Functions.LoadImage(ref pictCSV, Images.csv);
             Functions.LoadImage(ref pictAlwaysOnFalse, Images.CheckFalse);
             Functions.LoadImage(ref pictAlwaysOnTrue, Images.CheckTrue);
             Functions.LoadImage(ref pictLaptimeFalse, Images.CheckFalse);
@@ -1999,11 +1999,11 @@ namespace GWatch
             Variables.LapTime = this.chkLaptime.Checked;
             Variables.VibrateOnClick = this.chkVibrateOnClick.Checked;
 
-            // BTAdresses and the combo items are filled in the same order, so the selected index
+            // BTAddresses and the combo items are filled in the same order, so the selected index
             // picks the matching address. The combo needs a selection whenever it has items.
             if (cmbBluetooth.Items.Count > 0)
             {
-                Variables.BTAddress = Convert.ToString(BTAdresses[cmbBluetooth.SelectedIndex]);
+                Variables.BTAddress = Convert.ToString(BTAddresses[cmbBluetooth.SelectedIndex]);
                 Variables.BTName = cmbBluetooth.GetItemText(cmbBluetooth.SelectedItem);
             }
             else
@@ -2631,7 +2631,7 @@ namespace GWatch
             DisplaySession();
         }
 
-        private void pictCVS_Click(object sender, EventArgs e)
+        private void pictCSV_Click(object sender, EventArgs e)
         {
             Functions.ClickVibrate();
             Cursor.Current = Cursors.WaitCursor;
@@ -3361,14 +3361,14 @@ namespace GWatch
             Functions.LoadImage(ref pictRight, Images.Right);
         }
 
-        private void pictCVS_MouseDown(object sender, MouseEventArgs e)
+        private void pictCSV_MouseDown(object sender, MouseEventArgs e)
         {
-            pictCVS.Image = Functions.SetPress(pictCVS);
+            pictCSV.Image = Functions.SetPress(pictCSV);
         }
 
-        private void pictCVS_MouseUp(object sender, MouseEventArgs e)
+        private void pictCSV_MouseUp(object sender, MouseEventArgs e)
         {
-            Functions.LoadImage(ref pictCVS, Images.csv);
+            Functions.LoadImage(ref pictCSV, Images.csv);
         }
 
         private void pictKML_MouseDown(object sender, MouseEventArgs e)
@@ -3766,7 +3766,7 @@ namespace GWatch
             btnBluetooth.Text = "Refreshing...";
 
             cmbBluetooth.Items.Clear();
-            BTAdresses.Clear();
+            BTAddresses.Clear();
 
             if (Variables.BT == null)
             {
@@ -3783,7 +3783,7 @@ namespace GWatch
             foreach (BluetoothDevice B in Variables.BT.PairedDevices)
             {
                 int1++;
-                BTAdresses.Add(BitConverter.ToString(B.Address));
+                BTAddresses.Add(BitConverter.ToString(B.Address));
                 cmbBluetooth.Items.Add(B.Name);
 
                 if (Variables.BTAddress == BitConverter.ToString(B.Address) && Variables.BTName == B.Name)

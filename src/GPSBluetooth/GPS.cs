@@ -883,7 +883,7 @@ namespace GWatch.GPSBluetooth
                 string[] parts = str.Split(new char[] { ',' });
 
                 /* first element is sentence header */
-                string sentance_header = parts[0];
+                string sentence_header = parts[0];
 
                 /* assign parts array without first element into strdata */
                 ArrayList temp_parts = new ArrayList();
@@ -901,7 +901,7 @@ namespace GWatch.GPSBluetooth
                 // positive.
                 sentencecount = sentencecount + 1;
 
-                /* fire sentance event */
+                /* fire sentence event */
                 OnGpsSentence(new GpsSentenceEventArgs(gps_data, sentencecount));
 
                 // The trace file is opened and closed for every sentence, so each line is on disk
@@ -914,7 +914,7 @@ namespace GWatch.GPSBluetooth
                 }
 
                 /* traite the data */
-                switch (sentance_header)
+                switch (sentence_header)
                 {
                     case "GPRMC":
                         process_gprmc(strdata, gps_data);

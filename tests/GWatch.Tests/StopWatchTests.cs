@@ -199,7 +199,7 @@ namespace GWatch.Tests
             System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
             Variables.MetricUnits = false;
-            Invoke(options, "pictCVS_Click");
+            Invoke(options, "pictCSV_Click");
             Invoke(options, "pictKML_Click");
             Invoke(options, "pictGPX_Click");
             Thread.CurrentThread.CurrentCulture = culture;
