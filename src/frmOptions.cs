@@ -1591,68 +1591,68 @@ namespace GWatch
             tmrResize.Enabled = false;
             // Each subfolder of gfx is one skin. A folder without Thumb.png uses NoThumb.png,
             // taken from the current skin if present and otherwise from gfx.
-            string[] A = System.IO.Directory.GetDirectories(Functions.StartupPath + "\\gfx\\");
+            string[] skinFolders = System.IO.Directory.GetDirectories(Functions.StartupPath + "\\gfx\\");
             LevelCount = 0;
 
             // If the current skin folder is not found, the first skin is selected.
-            int i = 1;
+            int selectedSkin = 1;
 
-            foreach (string B in A)
+            foreach (string skinFolder in skinFolders)
             {
                 LevelCount++;
 
-                PictureBox P = new PictureBox();
-                if (!System.IO.File.Exists(B + "\\Thumb.png"))
+                PictureBox thumb = new PictureBox();
+                if (!System.IO.File.Exists(skinFolder + "\\Thumb.png"))
                 {
                     if (!System.IO.File.Exists(Functions.StartupPath + "\\gfx\\" + Variables.Skin + "\\NoThumb.png"))
                     {
-                        P.Image = new Bitmap((Functions.StartupPath + "\\gfx\\NoThumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                        thumb.Image = new Bitmap((Functions.StartupPath + "\\gfx\\NoThumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     }
                     else
                     {
-                        P.Image = new Bitmap((Functions.StartupPath + "\\gfx\\" + Variables.Skin + "\\NoThumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                        thumb.Image = new Bitmap((Functions.StartupPath + "\\gfx\\" + Variables.Skin + "\\NoThumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     }
                 }
                 else
                 {
-                    P.Image = new Bitmap((B + "\\Thumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                    thumb.Image = new Bitmap((skinFolder + "\\Thumb.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
                 }
                 // The skin name is the folder's own name, and it is compared with Variables.Skin.
-                LevelTags[LevelCount - 1] = new System.IO.DirectoryInfo(B).Name;
+                LevelTags[LevelCount - 1] = new System.IO.DirectoryInfo(skinFolder).Name;
                 if (LevelTags[LevelCount - 1] == Variables.Skin)
                 {
-                    i = LevelCount;
+                    selectedSkin = LevelCount;
                 }
                 // Tag holds the 1-based position. The animation and the click handler read it back
                 // as the skin index.
-                P.Tag = Convert.ToString(LevelCount);
-                P.SizeMode = PictureBoxSizeMode.StretchImage;
+                thumb.Tag = Convert.ToString(LevelCount);
+                thumb.SizeMode = PictureBoxSizeMode.StretchImage;
 
-                P.Width = (int)(37.5 * RatioX);
-                P.Height = (int)(50 * RatioX);
+                thumb.Width = (int)(37.5 * RatioX);
+                thumb.Height = (int)(50 * RatioX);
 
                 // Only the first thumbnail starts at double size, as the centered item. The
                 // animation then resizes toward the real selection.
                 if (LevelCount == 1)
                 {
-                    P.Width *= 2;
-                    P.Height *= 2;
+                    thumb.Width *= 2;
+                    thumb.Height *= 2;
                 }
 
-                P.Left = pnlImages.Width / 2 - P.Width / 2;
+                thumb.Left = pnlImages.Width / 2 - thumb.Width / 2;
                 if (LevelCount > 1)
                 {
                     // Later thumbnails start to the right with spacing of about one small width
                     // plus 2 units each. At ratio 1 the third one is 75 + 4 + 37 past center.
-                    P.Left += (int)(75 * RatioX) + (int)((LevelCount - 1) * 2 * RatioX + (int)((LevelCount - 2) * 37.5 * RatioX));
+                    thumb.Left += (int)(75 * RatioX) + (int)((LevelCount - 1) * 2 * RatioX + (int)((LevelCount - 2) * 37.5 * RatioX));
                 }
-                P.Top = pnlImages.Height / 2 - P.Height / 2;
-                P.Click += new EventHandler(this.PreviewPics_Click);
+                thumb.Top = pnlImages.Height / 2 - thumb.Height / 2;
+                thumb.Click += new EventHandler(this.PreviewPics_Click);
 
-                pnlImages.Controls.Add(P);
+                pnlImages.Controls.Add(thumb);
             }
 
-            LevelCurrent = i;
+            LevelCurrent = selectedSkin;
             UpdatePreview();
             tmrResize.Enabled = true;
 
@@ -1792,18 +1792,18 @@ namespace GWatch
             nmrAutoSplit.Value = Variables.AutoSplitInt;
             chkGPS.Checked = Variables.GPSOn;
 
-            for (int i2 = 0; i2 < cmbCOMPort.Items.Count; ++i2)
+            for (int i = 0; i < cmbCOMPort.Items.Count; ++i)
             {
-                if (Convert.ToString(cmbCOMPort.Items[i2]) == Variables.COMPort)
+                if (Convert.ToString(cmbCOMPort.Items[i]) == Variables.COMPort)
                 {
-                    cmbCOMPort.SelectedIndex = i2;
+                    cmbCOMPort.SelectedIndex = i;
                 }
             }
-            for (int i3 = 0; i3 < cmbBaudrate.Items.Count; ++i3)
+            for (int i = 0; i < cmbBaudrate.Items.Count; ++i)
             {
-                if (Convert.ToString(cmbBaudrate.Items[i3]) == Convert.ToString(Variables.Baudrate))
+                if (Convert.ToString(cmbBaudrate.Items[i]) == Convert.ToString(Variables.Baudrate))
                 {
-                    cmbBaudrate.SelectedIndex = i3;
+                    cmbBaudrate.SelectedIndex = i;
                 }
             }
             chkMetric.Checked = Variables.MetricUnits;
@@ -2297,7 +2297,7 @@ namespace GWatch
             CheckMetric();
         }
 
-        private int tIv = 800;
+        private int UpDownDelay = 800;
 
         // timer to automatically increase / decrease the value
         private void tmrUpDown_Tick(object sender, EventArgs e)
@@ -2353,7 +2353,7 @@ namespace GWatch
             Functions.LoadImage(ref pictAutoSplitUp, Images.Up);
             tmrUpDown.Enabled = false;
             AutoSplitU = false;
-            tmrUpDown.Interval = tIv;
+            tmrUpDown.Interval = UpDownDelay;
         }
 
         private void pictAutoSplitDown_MouseDown(object sender, MouseEventArgs e)
@@ -2378,7 +2378,7 @@ namespace GWatch
             Functions.LoadImage(ref pictAutoSplitDown, Images.Down);
             tmrUpDown.Enabled = false;
             AutoSplitD = false;
-            tmrUpDown.Interval = tIv;
+            tmrUpDown.Interval = UpDownDelay;
         }
 
         private void lblUrl_Click(object sender, EventArgs e)
@@ -2656,7 +2656,7 @@ namespace GWatch
                     string tmp = "";
                     DateTime D = new DateTime();
                     DateTime D2 = new DateTime();
-                    int int1 = 0;
+                    int pauseOffset = 0;
                     // The culture is fixed so that exported numbers do not depend on the device
                     // locale.
                     CultureInfo ci = new CultureInfo("en-US");
@@ -2669,7 +2669,7 @@ namespace GWatch
                             // decrypted with the shared key seed. Empty lines are skipped.
                             tmp = Crypto.decrypt3des(tmpPos, Variables.KeySeed);
                             string[] K = tmp.Split(';');
-                            string s2 = "";
+                            string milliseconds = "";
                             // Lines other than Pos keep only the action and the time. Every
                             // decrypted line needs at least six fields, or the indexing throws and
                             // the export stops at that line.
@@ -2717,7 +2717,7 @@ namespace GWatch
                                                   Convert.ToInt32(K[5].Remove(0, 13)));
                                 // Each Resume adds its pause, from the last StopTime to the
                                 // Resume, to the offset that is applied to later position lines.
-                                int1 += Convert.ToInt32((D3 - D2).TotalMilliseconds);
+                                pauseOffset += Convert.ToInt32((D3 - D2).TotalMilliseconds);
                                 K[5] = D3.ToShortDateString() + " " + D3.ToLongTimeString();
 
                             }
@@ -2728,10 +2728,10 @@ namespace GWatch
                                 // time. The absolute time is the Start time plus that offset plus
                                 // the offset built up from Resume lines. For example, Start
                                 // 21:22:39 and offset 90000 give 21:24:09.
-                                T = T.AddMilliseconds(Convert.ToDouble(K[5]) + int1);
+                                T = T.AddMilliseconds(Convert.ToDouble(K[5]) + pauseOffset);
                                 // Only position lines fill the Milliseconds column. It keeps the
                                 // raw offset before it is turned into a date.
-                                s2 = K[5];
+                                milliseconds = K[5];
                                 K[5] = T.ToShortDateString() + " " + T.ToLongTimeString();
                             }
 
@@ -2753,7 +2753,7 @@ namespace GWatch
                             // The stored order is latitude then longitude, but the header says
                             // Longitude;Latitude. K[2] is therefore written before K[1] to match
                             // the header.
-                            string line = K[0] + ";" + K[2] + ";" + K[1] + ";" + K[3] + ";" + K[4] + ";" + K[5] + ";" + s2 + ";";
+                            string line = K[0] + ";" + K[2] + ";" + K[1] + ";" + K[3] + ";" + K[4] + ";" + K[5] + ";" + milliseconds + ";";
                             if (SW != null) { SW.WriteLine(line); }
                         }
                     }
@@ -2808,7 +2808,7 @@ namespace GWatch
                     tmpPos = "";
                     string tmp = "";
 
-                    int int1 = 0;
+                    int pointCount = 0;
 
                     while ((tmpPos = SR.ReadLine()) != null)
                     {
@@ -2828,10 +2828,10 @@ namespace GWatch
                                 // three numbers.
                                 string line = K[2] + "," + K[1] + "," + K[3] + " ";
                                 if (SW != null) { SW.Write(line); }
-                                int1++;
+                                pointCount++;
                                 // A line break after every fifth point keeps lines short. KML
                                 // treats it as whitespace like the space.
-                                if (int1 % 5 == 0 && SW != null) { SW.Write("\r\n"); }
+                                if (pointCount % 5 == 0 && SW != null) { SW.Write("\r\n"); }
                             }
                         }
                     }
@@ -3059,8 +3059,8 @@ namespace GWatch
 
             if (System.IO.File.Exists(Convert.ToString(SavedSessions[SessionInt])))
             {
-                DialogResult A = MessageBox.Show("Do you really want to delete the session \"" + Convert.ToString(SavedSessionsDisp[SessionInt]) + "\"?", "G-Watch", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
-                if (A == DialogResult.Yes)
+                DialogResult answer = MessageBox.Show("Do you really want to delete the session \"" + Convert.ToString(SavedSessionsDisp[SessionInt]) + "\"?", "G-Watch", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+                if (answer == DialogResult.Yes)
                 {
                     try
                     {
@@ -3112,7 +3112,7 @@ namespace GWatch
                     CultureInfo ci = new CultureInfo("en-US");
                     DateTime D = new DateTime();
                     DateTime D2 = new DateTime();
-                    int int1 = 0;
+                    int pauseOffset = 0;
                     while ((tmpPos = SR.ReadLine()) != null)
                     {
                         if (tmpPos.Length > 0)
@@ -3149,7 +3149,7 @@ namespace GWatch
                                                   Convert.ToInt32(K[5].Remove(11, 4).Remove(0, 9)),
                                                   Convert.ToInt32(K[5].Remove(13, 2).Remove(0, 11)),
                                                   Convert.ToInt32(K[5].Remove(0, 13)));
-                                int1 += Convert.ToInt32((D3 - D2).TotalMilliseconds);
+                                pauseOffset += Convert.ToInt32((D3 - D2).TotalMilliseconds);
                                 K[5] = D3.ToShortDateString() + " " + D3.ToLongTimeString();
 
                             }
@@ -3158,7 +3158,7 @@ namespace GWatch
                                 DateTime T = D;
                                 // The resume offset is added before the point's own offset, in the
                                 // same way as the CSV export.
-                                T = T.AddMilliseconds(int1);
+                                T = T.AddMilliseconds(pauseOffset);
                                 T = T.AddMilliseconds(Convert.ToDouble(K[5]));
 
                                 // speed unit
@@ -3458,51 +3458,51 @@ namespace GWatch
             // Does nothing until LevelCurrent points at an existing thumbnail.
             if (LevelCurrent > 0 && LevelCurrent <= LevelCount)
             {
-                int int1;
-                int int2;
-                int int3;
+                int skinIndex;
+                int targetTop;
+                int targetLeft;
 
-                int R;
-                int f;
+                int stepsRight;
+                int stepsLeft;
                 foreach (Control C in pnlImages.Controls)
                 {
-                    int1 = Convert.ToInt32(Convert.ToString(C.Tag));
-                    int2 = 0;
-                    int3 = 0;
+                    skinIndex = Convert.ToInt32(Convert.ToString(C.Tag));
+                    targetTop = 0;
+                    targetLeft = 0;
 
-                    if (int1 < LevelCurrent)
+                    if (skinIndex < LevelCurrent)
                     {
                         // Thumbnails left of the selection sit one small width plus 2 units
                         // farther left for each position away.
-                        f = LevelCurrent - int1;
+                        stepsLeft = LevelCurrent - skinIndex;
 
                         if (C.Width > (int)(35.5 * FRatioX) && C.Width < (int)(39.5 * FRatioX)) { C.Width = (int)(37.5 * FRatioX); }
                         if (C.Height > (int)(47 * FRatioY) && C.Height < (int)(53 * FRatioY)) { C.Height = (int)(50 * FRatioY); }
                         if (C.Width > (int)(37.5 * FRatioX)) { C.Width -= (int)(3 * FRatioX); }
                         if (C.Height > (int)(50 * FRatioY)) { C.Height -= (int)(4 * FRatioY); }
 
-                        int2 = pnlImages.Height / 2 - C.Height / 2;
-                        int3 = pnlImages.Width / 2 - (int)(37.5 * FRatioX) -
-                            (int)(f * 2 * FRatioX) -
-                            (int)(f * 37.5 * FRatioX);
+                        targetTop = pnlImages.Height / 2 - C.Height / 2;
+                        targetLeft = pnlImages.Width / 2 - (int)(37.5 * FRatioX) -
+                            (int)(stepsLeft * 2 * FRatioX) -
+                            (int)(stepsLeft * 37.5 * FRatioX);
                     }
 
-                    if (int1 > LevelCurrent)
+                    if (skinIndex > LevelCurrent)
                     {
-                        R = int1 - LevelCurrent;
+                        stepsRight = skinIndex - LevelCurrent;
 
                         if (C.Width > (int)(35.5 * FRatioX) && C.Width < (int)(39.5 * FRatioX)) { C.Width = (int)(37.5 * FRatioX); }
                         if (C.Height > (int)(47 * FRatioY) && C.Height < (int)(53 * FRatioY)) { C.Height = (int)(50 * FRatioY); }
                         if (C.Width > (int)(37.5 * FRatioX)) { C.Width -= (int)(3 * FRatioX); }
                         if (C.Height > (int)(50 * FRatioY)) { C.Height -= (int)(4 * FRatioY); }
 
-                        int2 = pnlImages.Height / 2 - C.Height / 2;
-                        int3 = pnlImages.Width / 2 + (int)(37.5 * FRatioX) +
-                            (int)(R * 2 * FRatioX) +
-                            (int)((R - 1) * 37.5 * FRatioX);
+                        targetTop = pnlImages.Height / 2 - C.Height / 2;
+                        targetLeft = pnlImages.Width / 2 + (int)(37.5 * FRatioX) +
+                            (int)(stepsRight * 2 * FRatioX) +
+                            (int)((stepsRight - 1) * 37.5 * FRatioX);
                     }
 
-                    if (int1 == LevelCurrent)
+                    if (skinIndex == LevelCurrent)
                     {
                         // The selected thumbnail grows to 75x100 units, twice the side size, and
                         // is centered.
@@ -3511,17 +3511,17 @@ namespace GWatch
                         if (C.Width < (int)(75 * FRatioX)) { C.Width += (int)(3 * FRatioX); }
                         if (C.Height < (int)(100 * FRatioY)) { C.Height += (int)(4 * FRatioY); }
 
-                        int2 = pnlImages.Height / 2 - C.Height / 2;
-                        int3 = pnlImages.Width / 2 - (int)(37.5 * FRatioX);
+                        targetTop = pnlImages.Height / 2 - C.Height / 2;
+                        targetLeft = pnlImages.Width / 2 - (int)(37.5 * FRatioX);
                     }
 
-                    if (C.Left > int3 - (int)(4 * FRatioX) && C.Left < int3 + (int)(4 * FRatioX)) { C.Left = int3; }
-                    if (C.Left > int3) { C.Left -= (int)(4 * FRatioX); }
-                    if (C.Left < int3) { C.Left += (int)(4 * FRatioX); }
+                    if (C.Left > targetLeft - (int)(4 * FRatioX) && C.Left < targetLeft + (int)(4 * FRatioX)) { C.Left = targetLeft; }
+                    if (C.Left > targetLeft) { C.Left -= (int)(4 * FRatioX); }
+                    if (C.Left < targetLeft) { C.Left += (int)(4 * FRatioX); }
 
-                    if (C.Top > int2 - (int)(4 * FRatioY) && C.Top < int2 + (int)(4 * FRatioY)) { C.Top = int2; }
-                    if (C.Top > int2) { C.Top -= (int)(4 * FRatioY); }
-                    if (C.Top < int2) { C.Top += (int)(4 * FRatioY); }
+                    if (C.Top > targetTop - (int)(4 * FRatioY) && C.Top < targetTop + (int)(4 * FRatioY)) { C.Top = targetTop; }
+                    if (C.Top > targetTop) { C.Top -= (int)(4 * FRatioY); }
+                    if (C.Top < targetTop) { C.Top += (int)(4 * FRatioY); }
                 }
             }
         }
@@ -3596,10 +3596,10 @@ namespace GWatch
         private void PreviewPics_Click(object sender, EventArgs e)
         {
             Functions.ClickVibrate();
-            PictureBox P = (PictureBox)sender;
+            PictureBox thumb = (PictureBox)sender;
 
             // The Tag of the clicked thumbnail is its 1-based skin index.
-            LevelCurrent = Convert.ToInt32(Convert.ToString(P.Tag));
+            LevelCurrent = Convert.ToInt32(Convert.ToString(thumb.Tag));
             UpdatePreview();
             tmrResize.Enabled = true;
         }
@@ -3778,30 +3778,30 @@ namespace GWatch
                 Variables.BT.BluetoothRadioMode = BluetoothRadioMode.On;
             }
 
-            int int1 = 0;
-            int int2 = -1;
+            int deviceCount = 0;
+            int savedIndex = -1;
             foreach (BluetoothDevice B in Variables.BT.PairedDevices)
             {
-                int1++;
+                deviceCount++;
                 BTAddresses.Add(BitConverter.ToString(B.Address));
                 cmbBluetooth.Items.Add(B.Name);
 
                 if (Variables.BTAddress == BitConverter.ToString(B.Address) && Variables.BTName == B.Name)
                 {
-                    int2 = int1 - 1;
+                    savedIndex = deviceCount - 1;
                 }
 
             }
 
-            if (int1 > 0 && int2 == -1)
+            if (deviceCount > 0 && savedIndex == -1)
             {
                 cmbBluetooth.SelectedIndex = 0;
             }
-            else if (int1 > 0 && int2 > -1)
+            else if (deviceCount > 0 && savedIndex > -1)
             {
-                cmbBluetooth.SelectedIndex = int2;
+                cmbBluetooth.SelectedIndex = savedIndex;
             }
-            else if (int1 < 1)
+            else if (deviceCount < 1)
             {
                 MessageBox.Show("No paired devices found!", "G-Watch");
             }
