@@ -189,14 +189,14 @@ namespace GWatch
                     // Labels get +0.5 before the rounding, which pushes their values toward the
                     // next integer so text is not clipped. For example, with a ratio of 1.5, a
                     // width of 33 gives 49.5, plus 0.5 is 50.0, which rounds to 50.
-                    double KB = 0;
+                    double labelRoundUp = 0;
                     if (c is Label || c is LinkLabel)
-                        KB = 0.5;
+                        labelRoundUp = 0.5;
 
-                    c.Width = Convert.ToInt32(c.Width * Variables.ScreenRatioX + KB);
-                    c.Height = Convert.ToInt32(c.Height * Variables.ScreenRatioY + KB);
-                    c.Left = Convert.ToInt32(c.Left * Variables.ScreenRatioX + KB);
-                    c.Top = Convert.ToInt32(c.Top * Variables.ScreenRatioY + KB);
+                    c.Width = Convert.ToInt32(c.Width * Variables.ScreenRatioX + labelRoundUp);
+                    c.Height = Convert.ToInt32(c.Height * Variables.ScreenRatioY + labelRoundUp);
+                    c.Left = Convert.ToInt32(c.Left * Variables.ScreenRatioX + labelRoundUp);
+                    c.Top = Convert.ToInt32(c.Top * Variables.ScreenRatioY + labelRoundUp);
 
                     // Tab controls are stretched to the full screen height, which overrides the
                     // scaled height set just above.
@@ -673,23 +673,23 @@ namespace GWatch
         /// Load an image from a skin folder
         /// </summary>
         /// <param name="bmp"></param>
-        /// <param name="fName2"></param>
+        /// <param name="imageFile"></param>
         /// <param name="Tag"></param>
-        public static void LoadImage(ref Bitmap bmp, string fName2, int Tag)
+        public static void LoadImage(ref Bitmap bmp, string imageFile, int Tag)
         {
             string fName;
 
             // Lookup order is the skin's language folder, then the skin root. If neither holds the
             // file, bmp keeps its previous value. Bitmap hands its path to GDI+ unmapped, so the
             // separators are turned into the system's own.
-            fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\" + fName2;
+            fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\" + imageFile;
             if (File.Exists(fName))
             {
                 bmp = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
             }
             else
             {
-                fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + fName2;
+                fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + imageFile;
                 if (File.Exists(fName))
                 {
                     bmp = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
@@ -701,14 +701,14 @@ namespace GWatch
             // one was also missing.
             if (Tag > 0 && Variables.PressedBmp[Tag] == null) // find pressed images
             {
-                fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
+                fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + imageFile;
                 if (File.Exists(fName))
                 {
                     Variables.PressedBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                 }
                 else
                 {
-                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
+                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + imageFile;
                     if (File.Exists(fName))
                     {
                         Variables.PressedBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
@@ -723,14 +723,14 @@ namespace GWatch
                 }
 
                 // disabled buttons are loaded from the disabled folder
-                fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\disabled\\" + fName2;
+                fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\disabled\\" + imageFile;
                 if (File.Exists(fName))
                 {
                     Variables.DisabledBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                 }
                 else
                 {
-                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\disabled\\" + fName2;
+                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\disabled\\" + imageFile;
                     if (File.Exists(fName))
                     {
                         Variables.DisabledBmp[Tag] = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
@@ -741,16 +741,16 @@ namespace GWatch
             {
                 // Untagged images that have a pressed state get separate fields on Images. Unlike
                 // PressedBmp, these fields are overwritten on every call.
-                if (fName2 == "split.png")
+                if (imageFile == "split.png")
                 {
-                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
+                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + imageFile;
                     if (File.Exists(fName))
                     {
                         Images.SplitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
-                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
+                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + imageFile;
                         if (File.Exists(fName))
                         {
                             Images.SplitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
@@ -762,16 +762,16 @@ namespace GWatch
                         Images.SplitP = (Bitmap)PressedImage(bmp);
                     }
                 }
-                if (fName2 == "reset.png")
+                if (imageFile == "reset.png")
                 {
-                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
+                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + imageFile;
                     if (File.Exists(fName))
                     {
                         Images.ResetP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
-                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
+                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + imageFile;
                         if (File.Exists(fName))
                         {
                             Images.ResetP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
@@ -783,16 +783,16 @@ namespace GWatch
                         Images.ResetP = (Bitmap)PressedImage(bmp);
                     }
                 }
-                if (fName2 == "gps_on.png")
+                if (imageFile == "gps_on.png")
                 {
-                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
+                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + imageFile;
                     if (File.Exists(fName))
                     {
                         Images.GPSOnP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
-                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
+                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + imageFile;
                         if (File.Exists(fName))
                         {
                             Images.GPSOnP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
@@ -804,16 +804,16 @@ namespace GWatch
                         Images.GPSOnP = (Bitmap)PressedImage(bmp);
                     }
                 }
-                if (fName2 == "gps_off.png")
+                if (imageFile == "gps_off.png")
                 {
-                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
+                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + imageFile;
                     if (File.Exists(fName))
                     {
                         Images.GPSOffP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
-                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
+                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + imageFile;
                         if (File.Exists(fName))
                         {
                             Images.GPSOffP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
@@ -825,16 +825,16 @@ namespace GWatch
                         Images.GPSOffP = (Bitmap)PressedImage(bmp);
                     }
                 }
-                if (fName2 == "gps_wait.png")
+                if (imageFile == "gps_wait.png")
                 {
-                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + fName2;
+                    fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\" + Variables.Language + "\\pressed\\" + imageFile;
                     if (File.Exists(fName))
                     {
                         Images.GPSWaitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));
                     }
                     else
                     {
-                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + fName2;
+                        fName = StartupPath + "\\gfx\\" + Variables.Skin + "\\pressed\\" + imageFile;
                         if (File.Exists(fName))
                         {
                             Images.GPSWaitP = new Bitmap(fName.Replace('\\', Path.DirectorySeparatorChar));

@@ -86,7 +86,7 @@ namespace GWatch
 		}
 
         // Plays a song
-        private void TheThread()
+        private void PlaySong()
         {
             if( File.Exists(_fileName))
             {
@@ -125,7 +125,7 @@ namespace GWatch
 				if( PlayThread == null )
 				{
 					IsPlaying = true;
-					PlayThread = new Thread(new ThreadStart(TheThread));
+					PlayThread = new Thread(new ThreadStart(PlaySong));
 					PlayThread.Start();
 				}
 			}
